@@ -1,0 +1,7 @@
+using UnityEngine;
+using MovieEnums;
+
+
+public class MediaFileBrowserManager : MonoBehaviour
+{
+}
