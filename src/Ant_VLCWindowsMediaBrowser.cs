@@ -9,7 +9,7 @@ using Vlc.DotNet.Core.Medias;
 
 using Vlc.DotNet.Wpf;
 using VLCMediaBrowser;
-using Ant_Discoverer;
+using static Ant_Discoverer;
 
 using Vlc.DotNet.Core.Interops.Signatures;
 

@@ -13,6 +13,7 @@ public class CinemaOptionsManager : MonoBehaviour {
 
 	public MediaPlayerCtrl mediaCtrl;
     public ScreenAspectManager screenAspectManager;
+    public CardboardHead cardboardHead;
 
 
 	public IconActiveState[] driftItems;
@@ -227,6 +228,7 @@ public class CinemaOptionsManager : MonoBehaviour {
         }
 
 		float fValue = iIndex;
+		cardboardHead.SetDriftCorrectionStrength(fValue);
 
 		if (optionObject != null)
         {

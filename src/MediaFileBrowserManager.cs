@@ -1,5 +1,4 @@
 using UnityEngine;
-using MovieEnums;
 
 
 public class MediaFileBrowserManager : MonoBehaviour

@@ -3,7 +3,6 @@ using System;
 using System.IO;
 using UnityEngine;
 using static UnityEngine.Debug;
-using MovieEnums;
 
 public class MediaPlayerCtrl_FileBrowser : MonoBehaviour {
 

@@ -549,7 +549,7 @@ public class MenuAnimScript : TileMenuBase
                 favObject.GetComponent<Renderer>().material.mainTexture = favUnActiveTexture;
             }
 
-            if (tileObjects[iTileIndex].type == MenuFileDirPC.EType.MOVIE_FILE)
+            if (tileObjects[iTileIndex].type == MenuFileDirPC.EType.FILE)
             {
                 favObject.active = true;
             }
@@ -596,7 +596,7 @@ public class MenuAnimScript : TileMenuBase
                 MenuQuads[iQuadIndex].GetComponent<Renderer>().material.mainTexture = pcLanIconTexture;
             }
         }
-        else if (tileObjects[iTileIndex].type == MenuFileDirPC.EType.MOVIE_FILE)
+        else if (tileObjects[iTileIndex].type == MenuFileDirPC.EType.FILE)
         {
             if (tileObjects[iTileIndex].posterTex != null)
             {

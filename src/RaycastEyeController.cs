@@ -100,7 +100,7 @@ public class RaycastEyeController : MonoBehaviour
 
 	IEnumerator ShakeSteamController()
 	{		
-		if(VR_System_Type.eStaticSystemType == VR_System_Type.EVR_SystemType.ESTEAM_VR_TYPE)
+		if(VR_System_Type.eStaticSystemType == VR_System_Type.ESystemType.STEAM_VR)
 		{
 			int iControllerIndex = 0;
 
@@ -241,7 +241,7 @@ public class RaycastEyeController : MonoBehaviour
 	{
 		if(bIsControllerActiveAndEnabled)
 		{
-			if(browserManager.GetCurrentBrowserType() == BrowserSearcherManager.EBrowserType.NORMAL	 ||
+			if(browserManager.GetCurrentBrowserType() == BrowserSearcherManager.EBrowserType.PHONE	 ||
 			   browserManager.GetCurrentBrowserType() == BrowserSearcherManager.EBrowserType.FAVOURITES	 ||
 			   browserManager.GetCurrentBrowserType() == BrowserSearcherManager.EBrowserType.LASTVIEWED	 )
 			{
@@ -258,7 +258,7 @@ public class RaycastEyeController : MonoBehaviour
 
 	public void OnSteamSwipeLeft(float fStrength)
 	{
-		if(browserManager.GetCurrentBrowserType() == BrowserSearcherManager.EBrowserType.NORMAL	||
+		if(browserManager.GetCurrentBrowserType() == BrowserSearcherManager.EBrowserType.PHONE	||
 		   browserManager.GetCurrentBrowserType() == BrowserSearcherManager.EBrowserType.FAVOURITES	||
 		   browserManager.GetCurrentBrowserType() == BrowserSearcherManager.EBrowserType.LASTVIEWED	)
 		{
@@ -892,6 +892,7 @@ public class RaycastEyeController : MonoBehaviour
 				cameraRecenterObject.transform.parent = cameraRecenterObjectOldParent;
 
 				cameraRollUnlockObject.active = false;				
+				cameraRigController.headCardboard.GetComponent<CardboardHead>().LockCamera(bLockRecenter);
 			}
 			else
 			{

@@ -191,7 +191,7 @@ public class ScrollViewObjectManager : MonoBehaviour
             if (currentItemLists[i].fileDirPC.strName == fileToRefresh.strName)
             {
                 // Refresh tile
-                if (currentItemLists[i].fileDirPC.type == MenuFileDirPC.EType.VIDEO)
+                if (currentItemLists[i].fileDirPC.type == MenuFileDirPC.EType.FILE)
                 {
                     // Important to create a new instance of material, cause otherwse same shader, will look the same as previous one
                     currentItemLists[i].tItemImage.material = new Material(currentItemLists[i].tItemImage.material);
@@ -237,7 +237,7 @@ public class ScrollViewObjectManager : MonoBehaviour
         float fBoxOffset = 0;
 
         // Change texture of item by type
-        if (menuFileDir.type == MenuFileDirPC.EType.VIDEO)
+        if (menuFileDir.type == MenuFileDirPC.EType.FILE)
         {
             // Importantt to change material, cause otherwise gameobjects would have same texture
             currentScrollViewItem.tItemImage.material = new Material(currentScrollViewItem.tItemImage.material);

@@ -5,8 +5,36 @@ using UnityEngine;
 /// </summary>
 public class SubtitleReader : MonoBehaviour
 {
+    public MediaPlayerCtrl mediaPlayerCtrl;
+    public TextMesh subtitleTextMesh;
+
+    private SrtParser srtParser;
+
     public SubtitleReader()
     {
 
+    }
+
+    public void LoadSubtitles(string strSrtPath, string strEncoding)
+    {
+        srtParser = new SrtParser(strSrtPath, strEncoding);
+    }
+
+    public void ClearSubtitles()
+    {
+        srtParser = null;
+        subtitleTextMesh.text = string.Empty;
+    }
+
+    /// <summary>
+    /// Shows the line for the movie's current time, and nothing between lines.
+    /// </summary>
+    void Update()
+    {
+        if (srtParser == null)
+        {
+            return;
+        }
+        subtitleTextMesh.text = srtParser.GetSubtitleText(mediaPlayerCtrl.GetSeekPosition());
     }
 }

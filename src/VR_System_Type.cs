@@ -14,6 +14,7 @@ public class VR_System_Type : MonoBehaviour {
         GEAR_VR,
         DAYDREAM,
 		CARDBOARD,
+        NONE,
         __COUNT
     }
 

@@ -1,0 +1,91 @@
+// Stands in for the native renderer plug-in (RenderPlugin) that copies a decoded video frame into a
+// texture on the render thread. Plain: it keeps each renderer's texture and last frame, and the
+// render event "uploads" the frame when its size matches the texture's.
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+
+public static class RenderPlugin
+{
+	public class RendererState
+	{
+		public IntPtr texturePtr;
+		public int iTextureWidth, iTextureHeight, iTextureBPP;
+		public IntPtr framePtr;
+		public int iFrameWidth, iFrameHeight, iFrameBPP;
+		public int iFramesUploaded;
+	}
+
+	public static Dictionary<int, RendererState> renderers = new Dictionary<int, RendererState>();
+	static int iLastId = 0;
+
+	public static int CreateRenderer()
+	{
+		lock (renderers)
+		{
+			iLastId++;
+			renderers[iLastId] = new RendererState();
+			return iLastId;
+		}
+	}
+
+	public static void DestroyRenderer(int iId)
+	{
+		lock (renderers)
+		{
+			renderers.Remove(iId);
+		}
+	}
+
+	public static void SetRendererTexture(int iId, IntPtr texturePtr, int iWidth, int iHeight, int iBPP)
+	{
+		RendererState renderer = Get(iId);
+		if (renderer != null)
+		{
+			renderer.texturePtr = texturePtr;
+			renderer.iTextureWidth = iWidth;
+			renderer.iTextureHeight = iHeight;
+			renderer.iTextureBPP = iBPP;
+		}
+	}
+
+	public static void SetRendererFrame(int iId, IntPtr framePtr, int iWidth, int iHeight, int iBPP)
+	{
+		RendererState renderer = Get(iId);
+		if (renderer != null)
+		{
+			renderer.framePtr = framePtr;
+			renderer.iFrameWidth = iWidth;
+			renderer.iFrameHeight = iHeight;
+			renderer.iFrameBPP = iBPP;
+		}
+	}
+
+	/// <summary>
+	/// The function GL.IssuePluginEvent runs with a renderer id on the render thread.
+	/// </summary>
+	public static unsafe IntPtr GetRenderEventFunc()
+	{
+		delegate* unmanaged[Cdecl]<int, void> renderEvent = &OnRenderEvent;
+		return (IntPtr)renderEvent;
+	}
+
+	[UnmanagedCallersOnly(CallConvs = new[] { typeof(System.Runtime.CompilerServices.CallConvCdecl) })]
+	static void OnRenderEvent(int iId)
+	{
+		RendererState renderer = Get(iId);
+		if (renderer != null && renderer.framePtr != IntPtr.Zero && renderer.iFrameWidth == renderer.iTextureWidth && renderer.iFrameHeight == renderer.iTextureHeight)
+		{
+			renderer.iFramesUploaded++;
+		}
+	}
+
+	static RendererState Get(int iId)
+	{
+		lock (renderers)
+		{
+			RendererState renderer;
+			return renderers.TryGetValue(iId, out renderer) ? renderer : null;
+		}
+	}
+}
