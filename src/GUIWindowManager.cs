@@ -37,7 +37,6 @@ public class GUIWindowManager : MonoBehaviour
 
 	public CinemaOptionsManager cinemaOptionsManager;
 	public SubtitleAudioWindowManager subAudioManager;
-	public RemoteOptionsFade remoteOptions;
 
 	EWindowType eCurrentWindowType = EWindowType.ENONE_WINDOW;
 	EWindowType ePreviousWindowType = EWindowType.ENONE_WINDOW;
@@ -92,13 +91,6 @@ public class GUIWindowManager : MonoBehaviour
 			subAudioManager.HideWindowsDontChangeIcons();
 		}
 
-		// The remote's panel of the open window shows as active.
-		remoteOptions.SetChooseMovieOptionActive(eWindowType == EWindowType.EPOSTER_WINDOW || eWindowType == EWindowType.EYOUTUBE_WINDOW ||
-		                                         eWindowType == EWindowType.EMOVIETYPE_WINDOW || eWindowType == EWindowType.ESEARCH_WINDOW ||
-		                                         eWindowType == EWindowType.EUSERDIALOG_WINDOW);
-		remoteOptions.SetPlaybackOptionActive(eWindowType == EWindowType.EMOVIEPLAYOPTIONS_WINDOW);
-		remoteOptions.SetSettingsOptionActive(eWindowType == EWindowType.ECINEMAOPTIONS_WINDOW || eWindowType == EWindowType.ECINEMAOPTIONSADVANCED_WINDOW);
-		remoteOptions.SetChooseSceneryOptionActive(eWindowType == EWindowType.ESCENERYTYPE_WINDOW);
 	}
 
 	/// <summary>

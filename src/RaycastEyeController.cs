@@ -816,11 +816,11 @@ public class RaycastEyeController : MonoBehaviour
 			}
 		}
 
-		// bUseGamepadAsAccept follows the controller state. Once a controller is active, both
-		// remote object groups are hidden through UseGamepadAsAccept(true).
-		if(bIsControllerActiveAndEnabled != bUseGamepadAsAccept)
+		// Once a controller is active, both remote object groups are hidden through
+		// UseGamepadAsAccept(true).
+		if(bIsControllerActiveAndEnabled && !bUseGamepadAsAccept)
 		{
-			UseGamepadAsAccept(bIsControllerActiveAndEnabled);
+			UseGamepadAsAccept(true);
 		}
 
 		// Shown code sets this flag to true here and never back to false.

@@ -105,6 +105,10 @@ namespace UnityEngine.UI
 			{
 				fVertical = Mathf.Clamp01(value);
 				if (verticalScrollbar != null) verticalScrollbar.value = fVertical;
+				// The content, taller than its viewport (its parent), moves up as the position goes down.
+				RectTransform viewport = content != null ? content.parent as RectTransform : null;
+				if (viewport != null && content.rect.height > viewport.rect.height)
+					content.anchoredPosition = new Vector2(content.anchoredPosition.x, (content.rect.height - viewport.rect.height) * (1f - fVertical));
 			}
 		}
 	}
