@@ -166,7 +166,7 @@ public partial class CinemaScene
 			int iSlot = i <= 3 ? i : i - 7;
 			GameObject quad = Quad("MenuQuad" + i, large.transform, 0.5f * iSlot, 0f, 0.45f, 0.6f, "DirFileQuadPoster");
 			quad.transform.localPosition = new Vector3(0.5f * iSlot, 0f, 0.15f * Math.Abs(iSlot));
-			Quad("Favourite", quad.transform, 0.17f, 0.25f, 0.08f, 0.08f).transform.localPosition = new Vector3(0.17f, 0.25f, -0.02f);
+			Picture("Favourite", quad.transform, 0.17f, 0.25f, -0.02f);
 			Label("MovieNameText3D", quad.transform, 0f, -0.4f, string.Empty);
 			Picture("SrtIcon", quad.transform, -0.17f, 0.25f, -0.01f);
 			quad.AddComponent<FileDirIcon3D>();
@@ -226,6 +226,7 @@ public partial class CinemaScene
 		GameObject searchDialog = Make("SearchDialog", menu.transform, 0f, 0f, 3f);
 		searchDialog.AddComponent<SearchTextDialog>();
 		Label("SearchText", searchDialog.transform, 0f, 1f, string.Empty);
+		Quad("Back", searchDialog.transform, -1.6f, 0.95f, 0.25f, 0.15f);	// MenuController's Back leaves the search window (WindowBackAction)
 
 		GameObject keyboard = BuildKeyboard(menu.transform);
 
@@ -598,7 +599,6 @@ public partial class CinemaScene
 		GameObject fps = Label("FPS", head.transform, 0.3f, 0.3f, string.Empty);
 		fps.transform.localPosition = new Vector3(0.3f, 0.3f, 1f);
 		fps.AddComponent<FPSShower>().textMesh = fps.GetComponent<TextMesh>();
-		fps.SetActive(false);
 		return head.transform;
 	}
 

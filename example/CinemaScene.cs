@@ -415,10 +415,20 @@ public partial class CinemaScene
 					break;
 				case "key":
 					KeyCode eKey;
+					// "key <KeyCode> down" holds the key (or mouse button) until "key <KeyCode> up".
+					bool? bHold = strArg.EndsWith(" down", StringComparison.OrdinalIgnoreCase) ? true : strArg.EndsWith(" up", StringComparison.OrdinalIgnoreCase) ? false : (bool?)null;
+					if (bHold.HasValue)
+						strArg = strArg.Substring(0, strArg.LastIndexOf(' ')).Trim();
 					if (strArg.StartsWith("mouse", StringComparison.OrdinalIgnoreCase) && int.TryParse(strArg.Substring(5), out int iButton))
-						PressMouse(iButton);
+					{
+						if (bHold.HasValue) { Input.SetMouseButton(iButton, bHold.Value); Step(); }
+						else PressMouse(iButton);
+					}
 					else if (Enum.TryParse(strArg, true, out eKey) && !int.TryParse(strArg, out _))
-						PressKey(eKey);
+					{
+						if (bHold.HasValue) { Input.SetKey(eKey, bHold.Value); Step(); }
+						else PressKey(eKey);
+					}
 					else
 						output.WriteLine("unknown key: " + strArg);
 					break;

@@ -66,7 +66,7 @@ public static class Program
 		Console.Error.WriteLine("usage: Example [--vr " + string.Join("|", Enum.GetNames(typeof(VR_System_Type.ESystemType)).Where(strName => !strName.StartsWith("__"))) + "]"
 			+ " [--engine " + string.Join("|", Enum.GetNames(typeof(MediaPlayerCtrl.EMediaPlayerType))) + "]"
 			+ " [--data <persistentDataPath>] [--app <dataPath>] [--demo]");
-		Console.Error.WriteLine("commands on stdin: aim <name or shown text> [u v] | key <KeyCode> | button <name> | gui <label> | wait <seconds> | show | quit");
+		Console.Error.WriteLine("commands on stdin: aim <name or shown text> [u v] | key <KeyCode> [down|up] | button <name> | gui <label> | wait <seconds> | show | quit");
 		return 2;
 	}
 }

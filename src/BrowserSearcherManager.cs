@@ -424,6 +424,8 @@ public class BrowserSearcherManager : MonoBehaviour {
 				return youtubeBrowser.GetTileObjects();
 		case EBrowserType.YOUTUBE3D: 
 				return youtubeBrowser3D.GetTileObjects();
+		case EBrowserType.YOUTUBE_4K: 
+				return youtubeBrowser4K.GetTileObjects();
 		}
 		return null;
 	}

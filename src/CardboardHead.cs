@@ -37,7 +37,7 @@ public class CardboardHead : MonoBehaviour
         orginalRotation = transform.rotation;
     }
 
-    void Start()
+    void OnEnable()
     {
         bResetCam = true;
         StartCoroutine(AngularSpeedCoroutine());

@@ -576,7 +576,7 @@ public class MenuController : MonoBehaviour
 			{
 				ChangeView(EMenuView.EVIEW_SMALL);
 			}
-			else if (eMenuView == EMenuView.EVIEW_SMALL)
+			else
 			{
 				ChangeView(EMenuView.EVIEW_LARGE);
 			}

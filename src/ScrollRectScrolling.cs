@@ -75,9 +75,9 @@ public class ScrollRectScrolling : MonoBehaviour {
         }
         else
         {
-            // On any other headset system this script returns here, so neither scrolling nor the
-            // smoothing below runs.
-            if (VR_System_Type.eStaticSystemType != VR_System_Type.ESystemType.NONE)
+            // On other headset systems this script returns here; SteamVR goes on, as the smoothing
+            // below applies its touchpad drag (UpdateOnTouch).
+            if (VR_System_Type.eStaticSystemType != VR_System_Type.ESystemType.NONE && VR_System_Type.eStaticSystemType != VR_System_Type.ESystemType.STEAM_VR)
                 return;
         }
 

@@ -1,6 +1,6 @@
 using System.Collections; using System.Collections.Generic; using UnityEngine;
 public abstract class TileMenuBase : MonoBehaviour {
-    protected List<MenuFileDirPC> tileObjects;
+    protected List<MenuFileDirPC> tileObjects = new List<MenuFileDirPC>();
     /// <summary>
     /// Created in Awake so SetTileObjects works before Start.
     /// </summary>

@@ -362,9 +362,8 @@ public class YoutubeBrowser : MonoBehaviour {
             else
                 obj.GetComponent<Renderer>().material.mainTexture = favUnActiveTexture;
 
-			// The favourite quad is shown only for DIRECTORY entries, which are the search-history
-			// tiles.
-			if (GetCurrentMainYoutube().type == MenuFileDirPC.EType.DIRECTORY) {
+			// The favourite quad is shown only for FILE entries, the videos.
+			if (GetCurrentMainYoutube().type == MenuFileDirPC.EType.FILE) {
                 obj.active = true;
             } else {
                 obj.active = false;

@@ -72,7 +72,7 @@ public class UniversalMediaPlayer : MonoBehaviour
 			}
 			AudioTrack = AudioTracks.Length > 0 ? AudioTracks[0] : null;
 		}
-		if (Time >= Length)
+		if (fTime >= Length / 1000.0f)
 		{
 			fTime = 0;
 		}

@@ -93,7 +93,13 @@ namespace UnityEngine.UI
 		public enum ScrollbarVisibility { Permanent, AutoHide, AutoHideAndExpandViewport }
 
 		public RectTransform content;
-		public Scrollbar verticalScrollbar;
+		Scrollbar scrollbar;
+		// Moving the scrollbar scrolls the content, as Unity's ScrollRect listens to its scrollbar.
+		public Scrollbar verticalScrollbar
+		{
+			get { return scrollbar; }
+			set { scrollbar = value; if (scrollbar != null) scrollbar.onValueChanged.AddListener(fValue => verticalNormalizedPosition = fValue); }
+		}
 		public ScrollbarVisibility verticalScrollbarVisibility;
 		float fVertical = 1f;
 

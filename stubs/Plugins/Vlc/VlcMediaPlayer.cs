@@ -79,7 +79,7 @@ namespace Vlc.DotNet.Core
 				return;
 			}
 			// A movie played to its end starts again.
-			if (Time >= Length)
+			if (fTime >= Length / 1000.0f)
 			{
 				fTime = 0;
 			}

@@ -3,8 +3,10 @@
 // word of the query must be in a video file's name, but for the words of the " 4k" / " 3D SBS"
 // suffixes YoutubeBrowser adds (a 3D search keeps the 3D videos instead); the id of a video is
 // its file name, its thumbnail the image of the same base name beside it (.png/.jpg) as a file:// url.
+// As the plug-in's web search, a search ends on a later frame: AllVideosDownloaded is false until then.
 // A name holding "SBS" is a side-by-side 3D video, "OU" an over/under one.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -53,6 +55,12 @@ public class Search : MonoBehaviour
 	void RunSearch(string strQuery, bool b3D)
 	{
 		bSearchEnded = false;
+		StartCoroutine(SearchCoroutine(strQuery, b3D));
+	}
+
+	IEnumerator SearchCoroutine(string strQuery, bool b3D)
+	{
+		yield return null;
 		string[] strWords = strQuery.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		List<Video> found = new List<Video>();
 		string strDir = GetCatalogueDir();

@@ -1,0 +1,363 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+using EWindow = GUIWindowManager.EWindowType;
+using ESystem = VR_System_Type.ESystemType;
+
+// Issue 4: the pointer on each system's input path (accept key, gaze dwell, controller trigger),
+// menu and back, the remote's panels, the virtual keyboard and the list scrolling and paging.
+public class PointerTests : IDisposable
+{
+	readonly string strRoot = Path.Combine(Path.GetTempPath(), "pointer_" + Guid.NewGuid().ToString("N"));
+	CinemaScene scene;
+
+	public PointerTests()
+	{
+		Directory.CreateDirectory(Path.Combine(strRoot, "ext"));
+		Environment.SetEnvironmentVariable("CINEMA_EXT_DIR", Path.Combine(strRoot, "ext"));
+	}
+
+	public void Dispose()
+	{
+		foreach (string strSetting in new[] { "CINEMA_EXT_DIR", "CINEMA_YOUTUBE_DIR", "CINEMA_LAN_SHARES" })
+		{
+			Environment.SetEnvironmentVariable(strSetting, null);
+		}
+		try { Directory.Delete(strRoot, true); } catch (IOException) { }
+	}
+
+	void Start(ESystem eSystem = ESystem.STEAM_VR)
+	{
+		scene = CinemaScene.Build(new CinemaScene.Options { strDataPath = Path.Combine(strRoot, "data"), eSystemType = eSystem });
+		scene.Wait(scene.options.fStartTime);
+	}
+
+	string Do(string strCommands)
+	{
+		StringWriter output = new StringWriter();
+		foreach (string strLine in strCommands.Split('\n'))
+		{
+			scene.Execute(strLine, output);
+		}
+		Assert.False(Regex.IsMatch(output.ToString(), "nothing shown|out of reach| is behind |error:|unknown|no button"), output.ToString());
+		return output.ToString();
+	}
+
+	static string Type(string strKeys)
+	{
+		StringBuilder commands = new StringBuilder();
+		foreach (string strKey in strKeys.Split(' '))
+		{
+			commands.Append("aim " + strKey + "\nkey Return\n");
+		}
+		return commands.ToString();
+	}
+
+	static EWindow Window { get { return GUIWindowManager.instance.GetCurrentWindowType(); } }
+
+	bool Shown(string strName) { return scene.ShownObjects().Any(go => go.name == strName); }
+
+	string SearchText { get { return scene.Find("SearchText").GetComponent<TextMesh>().text; } }
+
+	// Gamepad systems: the accept inputs choose the pointed item; dwelling on it does nothing.
+	[Theory]
+	[InlineData("key Return")]
+	[InlineData("key Space")]
+	[InlineData("key JoystickButton0")]
+	[InlineData("key mouse0")]
+	public void AcceptInputChoosesThePointedItemOnGamepadSystems(string strAccept)
+	{
+		Start();
+		Do("key Backspace\naim SearchObj\nwait 1.5");
+		Assert.Equal(EWindow.EPOSTER_WINDOW, Window);
+		Do(strAccept);
+		Assert.Equal(EWindow.ESEARCH_WINDOW, Window);
+		Assert.True(Shown("KeyboardObject"));
+		Assert.False(Shown("PosterWindow"));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Theory]
+	[InlineData(ESystem.CARDBOARD)]
+	[InlineData(ESystem.DAYDREAM)]
+	public void GazeDwellChoosesTheItemOnCardboardAndDaydream(ESystem eSystem)
+	{
+		Start(eSystem);
+		Assert.True(Shown("RemoteObjectsLookDown"));
+		Do("aim ChooseMovieOption\nwait 0.2");
+		Assert.Equal(EWindow.ENONE_WINDOW, Window);
+		Do("wait 1");
+		Assert.Equal(EWindow.EPOSTER_WINDOW, Window);
+		Assert.True(scene.Get<RemoteOptionsFade>().IsChooseMovieOptionActive());
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	// A new target starts its own dwell: the half-loaded one neither fires on it nor gets chosen.
+	[Fact]
+	public void DwellRestartsOnANewTarget()
+	{
+		Start(ESystem.CARDBOARD);
+		Do("aim MoviePlayOptions\nwait 0.45");
+		Assert.True(scene.Get<PointerAnim>().IsLoading());
+		Do("aim SelectScenery\nwait 0.45");
+		Assert.Equal(EWindow.ENONE_WINDOW, Window);
+		Do("wait 1");
+		Assert.Equal(EWindow.ESCENERYTYPE_WINDOW, Window);
+		Assert.False(scene.Get<RemoteOptionsFade>().IsPlaybackOptionActive());
+	}
+
+	[Theory]
+	[InlineData(ESystem.STEAM_VR)]
+	[InlineData(ESystem.OCULUS)]
+	[InlineData(ESystem.GEAR_VR)]
+	public void TriggerChoosesThePointedItemOnControllerSystems(ESystem eSystem)
+	{
+		Start(eSystem);
+		Do("button connect\nbutton menu\naim SearchObj\nwait 1.5");
+		Assert.Equal(EWindow.EPOSTER_WINDOW, Window);
+		Do("button trigger");
+		Assert.Equal(EWindow.ESEARCH_WINDOW, Window);
+		Assert.True(Shown("KeyboardObject"));
+		// Back closes the window and shows the remote; with no window, the trigger at nothing
+		// hides and shows the remote.
+		Do("button back");
+		Assert.Equal(EWindow.ENONE_WINDOW, Window);
+		Assert.True(Shown("RemoteObjectsDontLookDown"));
+		Do("button trigger");
+		Assert.False(Shown("RemoteObjectsDontLookDown"));
+		Do("button trigger");
+		Assert.True(Shown("RemoteObjectsDontLookDown"));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	// Back with no window: shows the menu; in a window: closes it and shows the remote; with the
+	// remote: hides it. Each back input takes a turn.
+	[Fact]
+	public void BackInputsCycleMenuRemoteAndNothing()
+	{
+		Start();
+		Assert.False(Shown("RemoteObjectsDontLookDown") || Shown("RemoteObjectsLookDown"));
+		Do("key Backspace");
+		Assert.Equal(EWindow.EPOSTER_WINDOW, Window);
+		Do("key JoystickButton1");
+		Assert.Equal(EWindow.ENONE_WINDOW, Window);
+		Assert.True(Shown("RemoteObjectsDontLookDown"));
+		Do("key mouse1");
+		Assert.False(Shown("RemoteObjectsDontLookDown"));
+		Assert.Equal(EWindow.ENONE_WINDOW, Window);
+		Do("key Backspace");
+		Assert.Equal(EWindow.EPOSTER_WINDOW, Window);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	// Back from the movie-type window returns to the menu and drops the chosen movie: closing
+	// the menu afterwards loads nothing.
+	[Fact]
+	public void BackFromMovieTypeReturnsToTheMenuWithoutPlaying()
+	{
+		File.WriteAllBytes(Path.Combine(strRoot, "ext", "clip.mp4"), new byte[0]);
+		Start();
+		Do("key Backspace\naim " + Path.Combine(strRoot, "ext") + "\nkey Return\nwait 1\naim clip.mp4\nkey Return\nwait 0.3");
+		Assert.Equal(EWindow.EMOVIETYPE_WINDOW, Window);
+		Do("key Backspace");
+		Assert.Equal(EWindow.EPOSTER_WINDOW, Window);
+		Do("key Backspace\nwait 0.5");
+		Assert.Equal(EWindow.ENONE_WINDOW, Window);
+		Assert.False(Shown("LoadingNetworkFile"));
+	}
+
+	// The window back (the Back icon, the search's accept) leaves only the search window, to the
+	// window it was opened from.
+	[Fact]
+	public void WindowBackLeavesTheSearchToWhereItWasOpened()
+	{
+		Start();
+		Do("key Backspace\naim SearchObj\nkey Return\naim Back\nkey Return");
+		Assert.Equal(EWindow.EPOSTER_WINDOW, Window);
+		Do("aim Back\nkey Return");
+		Assert.Equal(EWindow.EPOSTER_WINDOW, Window);
+		Do("aim YoutubeCategory\nkey Return\nwait 0.5");
+		Assert.Equal(EWindow.EYOUTUBE_WINDOW, Window);
+		Do("aim SearchObj\nkey Return\naim Back\nkey Return");
+		Assert.Equal(EWindow.EYOUTUBE_WINDOW, Window);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void RemotePanelsOpenTheirWindowsAndExitQuits()
+	{
+		Start();
+		Do("key Backspace\nkey Backspace\naim ChooseMovieOption\nkey Return");
+		Assert.Equal(EWindow.EPOSTER_WINDOW, Window);
+		Assert.False(Shown("RemoteObjectsDontLookDown"));
+		Do("key Backspace\naim MoviePlayOptions\nkey Return");
+		Assert.Equal(EWindow.EMOVIEPLAYOPTIONS_WINDOW, Window);
+		Assert.True(Shown("TimeBar"));
+		Do("key Backspace\naim cinemaOptions\nkey Return");
+		Assert.Equal(EWindow.ECINEMAOPTIONS_WINDOW, Window);
+		Assert.True(Shown("NormalOptions") && !Shown("AdvancedOptions"));
+		Do("aim AdvancedButton\nkey Return");
+		Assert.Equal(EWindow.ECINEMAOPTIONSADVANCED_WINDOW, Window);
+		Assert.True(Shown("AdvancedOptions") && !Shown("NormalOptions"));
+		Do("key Backspace\naim SelectScenery\nkey Return");
+		Assert.Equal(EWindow.ESCENERYTYPE_WINDOW, Window);
+		Assert.True(Shown("SceneryWindow") && !Shown("NormalOptions") && !Shown("AdvancedOptions"));
+		Do("key Backspace\naim Exit\nkey Return");
+		Assert.Equal(EWindow.ENONE_WINDOW, Window);
+		Assert.False(Shown("SceneryWindow") || Shown("RemoteObjectsDontLookDown"));
+		Do("key Return\naim ExitApp\nkey Return");
+		Assert.True(scene.bFinished && EngineHost.bQuit);
+	}
+
+	// A panel chosen again closes its window (its icon shows it open).
+	[Fact]
+	public void RemotePanelChosenAgainClosesItsWindow()
+	{
+		Start(ESystem.CARDBOARD);
+		Do("aim MoviePlayOptions\nwait 1.2");
+		Assert.Equal(EWindow.EMOVIEPLAYOPTIONS_WINDOW, Window);
+		Assert.True(scene.Get<RemoteOptionsFade>().IsPlaybackOptionActive());
+		Do("aim Exit\naim MoviePlayOptions\nwait 1.2");
+		Assert.Equal(EWindow.ENONE_WINDOW, Window);
+		Assert.False(scene.Get<RemoteOptionsFade>().IsPlaybackOptionActive());
+	}
+
+	[Fact]
+	public void KeyboardTypesASearchOfTheYoutubeCatalogue()
+	{
+		Directory.CreateDirectory(Path.Combine(strRoot, "yt"));
+		foreach (string strName in new[] { "Cat party.mp4", "Cat video.mp4", "Dog video.mp4" })
+		{
+			File.WriteAllBytes(Path.Combine(strRoot, "yt", strName), new byte[0]);
+		}
+		Environment.SetEnvironmentVariable("CINEMA_YOUTUBE_DIR", Path.Combine(strRoot, "yt"));
+		Start();
+		Do("key Backspace\naim YoutubeCategory\nkey Return\nwait 0.5\naim SearchObj\nkey Return\n" + Type("c a t"));
+		Assert.Equal("cat", SearchText);
+		string strView = Do("aim accept\nkey Return\nwait 1.5\nshow");
+		Assert.Equal(EWindow.EYOUTUBE_WINDOW, Window);
+		Assert.Contains("Text: Cat party", strView);
+		Assert.Contains("Text: Cat video", strView);
+		Assert.DoesNotContain("Dog video", strView);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void ShiftSwitchesCaseAndBackspaceAndSpaceEdit()
+	{
+		Start();
+		Do("key Backspace\naim SearchObj\nkey Return\n" + Type("shift"));
+		Assert.True(Shown("KeyboardShift") && !Shown("KeyboardNormal"));
+		Do(Type("Q shift x space"));
+		Assert.True(Shown("KeyboardNormal") && !Shown("KeyboardShift"));
+		Assert.Equal("Qx ", SearchText);
+		Do(Type("backspace backspace"));
+		Assert.Equal("Q", SearchText);
+		Do(Type("backspace backspace"));
+		Assert.Equal(string.Empty, SearchText);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	// The keyboard types into the chosen field and goes on from that field's text; its accept
+	// logs in, and the search left open before ignores it.
+	[Fact]
+	public void KeyboardFillsTheUserDialogFieldsAndTheSearchIgnoresItsAccept()
+	{
+		Directory.CreateDirectory(Path.Combine(strRoot, "share", "Movies"));
+		Environment.SetEnvironmentVariable("CINEMA_LAN_SHARES", "Box=" + Path.Combine(strRoot, "share") + "|bob|pw1");
+		Start();
+		Do("key Backspace\naim SearchObj\nkey Return\nkey Backspace\nkey Backspace\nkey Backspace\naim LanCategory\nkey Return\nwait 2\naim Box\nkey Return\nwait 1");
+		Assert.Equal(EWindow.EUSERDIALOG_WINDOW, Window);
+		Do("aim Username\nkey Return\n" + Type("b o") + "aim Password\nkey Return\n" + Type("p w 1") + "aim Username\nkey Return\n" + Type("b"));
+		Assert.StartsWith("bob", scene.Find("UsernameText").GetComponent<TextMesh>().text);
+		Assert.StartsWith("pw1", scene.Find("PasswordText").GetComponent<TextMesh>().text);
+		string strView = Do("aim accept\nkey Return\nwait 2\nshow");
+		Assert.Equal(EWindow.EPOSTER_WINDOW, Window);
+		Assert.Contains("Text: Movies", strView);
+		Assert.DoesNotContain("LoadingGameObject", strView);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	// Lists 15 folders, more than the window shows, and leaves the pointer on the list.
+	void OpenFolderList(ESystem eSystem)
+	{
+		for (int i = 1; i <= 15; i++)
+		{
+			Directory.CreateDirectory(Path.Combine(strRoot, "ext", "Folder" + i.ToString("00")));
+		}
+		Start(eSystem);
+		string strAccept = eSystem == ESystem.STEAM_VR ? "button trigger" : "key Return";
+		Do((eSystem == ESystem.STEAM_VR ? "button connect\nbutton menu" : "key Backspace") + "\naim " + Path.Combine(strRoot, "ext") + "\n" + strAccept + "\nwait 1\naim Folder02");
+		Assert.Null(scene.FindTarget("Folder15"));
+	}
+
+	void HoldScrollInput(Action<bool> setDown, int iFrames)
+	{
+		setDown(true);
+		scene.Step(iFrames);
+		setDown(false);
+		scene.Wait(1f);
+	}
+
+	// The folder list scrolls to its last row by the Oculus remote's d-pad and by dragging on the
+	// Vive touchpad.
+	[Theory]
+	[InlineData(ESystem.OCULUS)]
+	[InlineData(ESystem.STEAM_VR)]
+	public void FolderListScrollsToItsLastRow(ESystem eSystem)
+	{
+		OpenFolderList(eSystem);
+		if (eSystem == ESystem.OCULUS)
+		{
+			HoldScrollInput(b => OVRInput.SetButton(OVRInput.Button.DpadDown, OVRInput.Controller.Remote, b), 3);
+		}
+		else
+		{
+			Do("button swipe down\nbutton swipe down\nbutton swipe down\nwait 2");
+		}
+		Do("aim Folder15");
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	// The gamepad axis scrolls only at full tilt and only the list the pointer is on (within the
+	// Oculus entitlement's 10 s).
+	[Fact]
+	public void AxisScrollsAtFullTiltTheListThePointerIsOn()
+	{
+		OpenFolderList(ESystem.OCULUS);
+		HoldScrollInput(b => Input.SetAxis("ScrollingAnaloglAxis", b ? -0.9f : 0f), 5);
+		Assert.Null(scene.FindTarget("Folder15"));
+		Do("aim SearchObj");
+		HoldScrollInput(b => Input.SetAxis("ScrollingAnaloglAxis", b ? -1f : 0f), 5);
+		Assert.Null(scene.FindTarget("Folder15"));
+		Do("aim Folder02");
+		HoldScrollInput(b => Input.SetAxis("ScrollingAnaloglAxis", b ? -1f : 0f), 5);
+		Do("aim Folder15");
+	}
+
+	// A horizontal swipe on the Vive touchpad pages the phone browser as its arrows do (with a
+	// pulse); a short or vertical one does nothing, nor does any swipe in the LAN browser.
+	[Fact]
+	public void ViveSwipePagesThePhoneBrowser()
+	{
+		Start();
+		Do("button connect\nbutton menu");
+		SteamVR_Controller.Device device = SteamVR_Controller.Input(0);
+		int iPlayed = SoundPlayer.instance.iPlayedCount;
+		Do("button swipe right\nwait 0.3");
+		Assert.Equal("przejscie", SoundPlayer.instance.strLastPlayedClip);
+		Assert.True(device.iHapticPulses > 0);
+		Do("button swipe left\nwait 0.3");
+		Assert.Equal(iPlayed + 2, SoundPlayer.instance.iPlayedCount);
+		Do("button swipe up\nwait 0.3");
+		Assert.Equal(iPlayed + 2, SoundPlayer.instance.iPlayedCount);
+		Do("aim LanCategory\nbutton trigger\nbutton swipe left\nbutton swipe right\nwait 0.3");
+		Assert.Equal(iPlayed + 3, SoundPlayer.instance.iPlayedCount);
+		Assert.Equal("folderWybor", SoundPlayer.instance.strLastPlayedClip);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+}
