@@ -98,7 +98,7 @@ public class GUIWindowManager : MonoBehaviour
 	/// </summary>
 	public void WindowBackAction()
 	{
-		if (true)
+		if (eCurrentWindowType == EWindowType.ESEARCH_WINDOW)
 		{
 			ShowWindow(ePreviousWindowType);
 		}

@@ -159,15 +159,15 @@ public class PointerTests : IDisposable
 	[Fact]
 	public void BackFromMovieTypeReturnsToTheMenuWithoutPlaying()
 	{
-		File.WriteAllBytes(Path.Combine(strRoot, "ext", "clip.mp4"), new byte[0]);
+		System.Diagnostics.Process.Start("ffmpeg", "-v quiet -y -f lavfi -i testsrc=duration=1:size=160x120:rate=10 " + Path.Combine(strRoot, "ext", "clip.mp4")).WaitForExit();
 		Start();
 		Do("key Backspace\naim " + Path.Combine(strRoot, "ext") + "\nkey Return\nwait 1\naim clip.mp4\nkey Return\nwait 0.3");
 		Assert.Equal(EWindow.EMOVIETYPE_WINDOW, Window);
 		Do("key Backspace");
 		Assert.Equal(EWindow.EPOSTER_WINDOW, Window);
-		Do("key Backspace\nwait 0.5");
+		string strView = Do("key Backspace\nwait 0.5\nshow");
 		Assert.Equal(EWindow.ENONE_WINDOW, Window);
-		Assert.False(Shown("LoadingNetworkFile"));
+		Assert.Contains("MovieScreen [1x1]", strView);
 	}
 
 	// The window back (the Back icon, the search's accept) leaves only the search window, to the
@@ -255,6 +255,11 @@ public class PointerTests : IDisposable
 		Do(Type("Q shift x space"));
 		Assert.True(Shown("KeyboardNormal") && !Shown("KeyboardShift"));
 		Assert.Equal("Qx ", SearchText);
+		// A pressed key shrinks for a moment.
+		Transform key = scene.Find("space").transform;
+		Assert.True(key.localScale.x < 1f);
+		Do("wait 0.3");
+		Assert.Equal(Vector3.one, key.localScale);
 		Do(Type("backspace backspace"));
 		Assert.Equal("Q", SearchText);
 		Do(Type("backspace backspace"));
@@ -354,6 +359,15 @@ public class PointerTests : IDisposable
 		Do("button swipe left\nwait 0.3");
 		Assert.Equal(iPlayed + 2, SoundPlayer.instance.iPlayedCount);
 		Do("button swipe up\nwait 0.3");
+		SteamVR_Controller.Device main = SteamVR_Controller.Input(scene.Get<CameraRigControllers>().GetMainSteamControllerIndex());
+		main.SetTouch(Valve.VR.EVRButtonId.k_EButton_SteamVR_Touchpad, true);
+		foreach (float fX in new[] { -0.2f, 0f, 0.2f })
+		{
+			main.SetAxis(Valve.VR.EVRButtonId.k_EButton_Axis0, new Vector2(fX, 0f));
+			scene.Step();
+		}
+		main.SetTouch(Valve.VR.EVRButtonId.k_EButton_SteamVR_Touchpad, false);
+		Do("wait 0.3");
 		Assert.Equal(iPlayed + 2, SoundPlayer.instance.iPlayedCount);
 		Do("aim LanCategory\nbutton trigger\nbutton swipe left\nbutton swipe right\nwait 0.3");
 		Assert.Equal(iPlayed + 3, SoundPlayer.instance.iPlayedCount);
