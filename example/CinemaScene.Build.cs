@@ -321,6 +321,7 @@ public partial class CinemaScene
 		mediaCtrl.m_TargetMaterial = movieScreen;
 		mediaCtrl.m_TargetMaterial360 = sphere360;
 		mediaCtrl.demoVersionsGameObjects = new[] { Picture("DemoOverlay", player.transform, 0f, 1.5f, 7.8f) };
+		mediaCtrl.demoVersionsGameObjects[0].GetComponent<Renderer>().sharedMaterial.mainTexture = Placeholder("DemoOverlay");
 		mediaCtrl.demoCounterTextMesh = new[] { Label("DemoCounter", player.transform, 1.5f, 0f, string.Empty).GetComponent<TextMesh>() };
 		mediaCtrl.demoCounterTextMesh[0].transform.localPosition = new Vector3(1.5f, 2.5f, 7.8f);
 
@@ -599,6 +600,7 @@ public partial class CinemaScene
 		GameObject fps = Label("FPS", head.transform, 0.3f, 0.3f, string.Empty);
 		fps.transform.localPosition = new Vector3(0.3f, 0.3f, 1f);
 		fps.AddComponent<FPSShower>().textMesh = fps.GetComponent<TextMesh>();
+		fps.SetActive(false);
 		return head.transform;
 	}
 

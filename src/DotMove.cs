@@ -56,7 +56,7 @@ public class DotMove : MonoBehaviour {
         // The two decimals are read as hundredths and turned into sixtieths. For example, 1.5
         // formats as "1.50", then 50 × 0.6 gives 30, so the label shows "1:30".
         string strSecondsPart = strResult.Substring(strResult.Length - 2, 2);
-        int iMinutesPart = (int)(System.Convert.ToInt32(strSecondsPart) * 0.01f * 60.0f);
+        int iMinutesPart = System.Convert.ToInt32(strSecondsPart) * 60 / 100;
         string strMinutesPart = iMinutesPart.ToString();
 
         if (iMinutesPart < 10)

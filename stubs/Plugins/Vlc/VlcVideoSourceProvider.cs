@@ -21,6 +21,7 @@ namespace Vlc.DotNet.Wpf
 
 		FenredexNativeRenderer renderer;
 		bool bMovieLoaded = false;
+		bool bMovieOpened = false;	// opened by the last LoadMovie; loaded once the player's thread has run on it
 
 		public VlcVideoSourceProvider(FenredexNativeRenderer _renderer)
 		{
@@ -36,8 +37,9 @@ namespace Vlc.DotNet.Wpf
 
 		public void LoadMovie(string strPath)
 		{
-			bMovieLoaded = MediaPlayer.Load(strPath);
-			if (!bMovieLoaded)
+			bMovieLoaded = false;
+			bMovieOpened = MediaPlayer.Load(strPath);
+			if (!bMovieOpened)
 			{
 				return;
 			}
@@ -90,6 +92,7 @@ namespace Vlc.DotNet.Wpf
 			while (MediaPlayer != null)
 			{
 				yield return null;
+				bMovieLoaded = bMovieOpened;
 				if (MediaPlayer != null && MediaPlayer.IsPlaying)
 				{
 					MediaPlayer.Advance(Time.deltaTime);
@@ -114,7 +117,7 @@ namespace Vlc.DotNet.Wpf
 				MediaPlayer.Stop();
 				MediaPlayer = null;
 			}
-			bMovieLoaded = false;
+			bMovieLoaded = bMovieOpened = false;
 			FreeFrame();
 		}
 	}
