@@ -45,13 +45,13 @@ public class CinemaOptionsManager : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        LoadFileSavedOptions();
-
         GameObject obj = GameObject.FindGameObjectWithTag("MainCamera");
         if (obj != null)
         {
             cardboardMainCamera = obj.GetComponent<Camera>();
         }
+
+        LoadFileSavedOptions();
     }   
 
     void OnLevelWasLoaded(int level)

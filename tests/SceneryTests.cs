@@ -158,6 +158,7 @@ public class SceneryTests : IDisposable
 		Assert.Equal(1.4f, SetAVGColor.fGammaLevel, 3);
 		Assert.Equal(3f, scene.Get<CardboardHead>().GetDriftCorrectionStrength());
 		Assert.Equal(40f, Find("EasyMoviePlayer").GetComponent<EasyMovieMediaPlayerCtrl>().fVolume, 3);
+		Assert.Equal(105f, Find("SteamHead").GetComponent<Camera>().fieldOfView);
 		NoFaults();
 	}
 
