@@ -16,7 +16,7 @@ public static class Program
 			{
 				case "--vr":
 					VR_System_Type.ESystemType eSystem;
-					if (strValue == null || !Enum.TryParse(strValue, true, out eSystem) || int.TryParse(strValue, out _) || strValue.StartsWith("__")) return Usage("--vr " + strValue);
+					if (strValue == null || !Enum.TryParse(strValue, true, out eSystem) || int.TryParse(strValue, out _) || eSystem >= VR_System_Type.ESystemType.NONE) return Usage("--vr " + strValue);
 					options.eSystemType = eSystem;
 					i++;
 					break;
@@ -63,7 +63,7 @@ public static class Program
 		{
 			Console.Error.WriteLine("bad option: " + strProblem);
 		}
-		Console.Error.WriteLine("usage: Example [--vr " + string.Join("|", Enum.GetNames(typeof(VR_System_Type.ESystemType)).Where(strName => !strName.StartsWith("__"))) + "]"
+		Console.Error.WriteLine("usage: Example [--vr " + string.Join("|", Enum.GetNames(typeof(VR_System_Type.ESystemType)).Take((int)VR_System_Type.ESystemType.NONE)) + "]"
 			+ " [--engine " + string.Join("|", Enum.GetNames(typeof(MediaPlayerCtrl.EMediaPlayerType))) + "]"
 			+ " [--data <persistentDataPath>] [--app <dataPath>] [--demo]");
 		Console.Error.WriteLine("commands on stdin: aim <name or shown text> [u v] | key <KeyCode> [down|up] | button <name> | gui <label> | wait <seconds> | show | quit");
