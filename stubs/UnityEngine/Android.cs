@@ -29,6 +29,5 @@ namespace UnityEngine
 
 		public void Call(string strMethod, params object[] args) { Invoke(instance, BindingFlags.Instance, strMethod, args); }
 		public T Call<T>(string strMethod, params object[] args) { return (T)Invoke(instance, BindingFlags.Instance, strMethod, args); }
-		public void CallStatic(string strMethod, params object[] args) { Invoke(null, BindingFlags.Static, strMethod, args); }
-		public T CallStatic<T>(string strMethod, params object[] args) { return (T)Invoke(null, BindingFlags.Static, strMethod, args); }	}
+	}
 }

@@ -17,26 +17,24 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		internal static double dTime, dUnscaledTime;
+		internal static double dTime;
 		public static float deltaTime, unscaledDeltaTime, timeSinceLevelLoad;
 		public static float timeScale = 1f;
 		public static int frameCount;
 		public static float time { get { return (float)dTime; } }
-		public static float unscaledTime { get { return (float)dUnscaledTime; } }
 
 		internal static void Advance(float fDelta)
 		{
 			frameCount++;
 			unscaledDeltaTime = fDelta;
 			deltaTime = fDelta * timeScale;
-			dUnscaledTime += fDelta;
 			dTime += deltaTime;
 			timeSinceLevelLoad += deltaTime;
 		}
 
 		internal static void Reset()
 		{
-			dTime = dUnscaledTime = 0;
+			dTime = 0;
 			deltaTime = unscaledDeltaTime = timeSinceLevelLoad = 0f;
 			timeScale = 1f;
 			frameCount = 0;
@@ -47,7 +45,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.Error.WriteLine(message); }
-		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
 	}
 }

@@ -38,7 +38,7 @@ namespace UnityEngine
 		static Dictionary<Type, Dictionary<string, MethodInfo>> dictMessageCache = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 		static bool bInEndOfFrame;
 
-		class InvokeEntry { public MonoBehaviour owner; public string strMethod; public double dTime; public float fRepeat; }
+		class InvokeEntry { public MonoBehaviour owner; public string strMethod; public double dTime; }
 
 		public static bool bQuit;
 		// Exceptions thrown by the scripts' messages; logged and passed over, as Unity does.
@@ -306,9 +306,9 @@ namespace UnityEngine
 		}
 
 		// ---- Invoke ----
-		internal static void AddInvoke(MonoBehaviour owner, string strMethod, float fTime, float fRepeat)
+		internal static void AddInvoke(MonoBehaviour owner, string strMethod, float fTime)
 		{
-			lInvokes.Add(new InvokeEntry { owner = owner, strMethod = strMethod, dTime = Time.dTime + fTime, fRepeat = fRepeat });
+			lInvokes.Add(new InvokeEntry { owner = owner, strMethod = strMethod, dTime = Time.dTime + fTime });
 		}
 
 		internal static void CancelInvoke(MonoBehaviour owner, string strMethod)
@@ -316,18 +316,12 @@ namespace UnityEngine
 			lInvokes.RemoveAll(e => e.owner == (object)owner && (strMethod == null || e.strMethod == strMethod));
 		}
 
-		internal static bool IsInvoking(MonoBehaviour owner, string strMethod)
-		{
-			return lInvokes.Any(e => e.owner == (object)owner && (strMethod == null || e.strMethod == strMethod));
-		}
-
 		static void RunInvokes()
 		{
 			foreach (InvokeEntry e in lInvokes.ToArray())
 			{
 				if (!lInvokes.Contains(e) || e.dTime > Time.dTime + 1e-6) continue;
-				if (e.fRepeat > 0f) e.dTime += e.fRepeat;
-				else lInvokes.Remove(e);
+				lInvokes.Remove(e);
 				if (!e.owner.bDestroyed) Call(e.owner, e.strMethod);
 			}
 		}

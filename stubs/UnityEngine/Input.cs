@@ -49,10 +49,8 @@ namespace UnityEngine
 			mousePosition = Vector3.zero;
 		}
 
-		public static bool GetKey(KeyCode eKey) { return setFrameHeld.Contains((int)eKey); }
 		public static bool GetKeyDown(KeyCode eKey) { return setFrameDown.Contains((int)eKey); }
 		public static bool GetKeyUp(KeyCode eKey) { return setFrameUp.Contains((int)eKey); }
-		public static bool GetMouseButton(int iButton) { return setFrameHeld.Contains(MOUSE + iButton); }
 		public static bool GetMouseButtonDown(int iButton) { return setFrameDown.Contains(MOUSE + iButton); }
 		public static bool GetMouseButtonUp(int iButton) { return setFrameUp.Contains(MOUSE + iButton); }
 		public static float GetAxis(string strAxis) { return dictAxes.TryGetValue(strAxis, out float f) ? f : 0f; }

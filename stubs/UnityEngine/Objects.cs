@@ -59,8 +59,6 @@ namespace UnityEngine
 			if (obj == null) return;
 			EngineHost.QueueDestroy(obj, fDelay);
 		}
-		public static void DestroyImmediate(Object obj) { if (obj != null) EngineHost.DestroyNow(obj); }
-		public static void DontDestroyOnLoad(Object obj) { }
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
@@ -175,14 +173,6 @@ namespace UnityEngine
 			if (!bFound && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + strMethod + " has no receiver on " + name);
 		}
-		public void BroadcastMessage(string strMethod) { BroadcastMessage(strMethod, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string strMethod, object value) { BroadcastMessage(strMethod, value, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string strMethod, object value, SendMessageOptions options)
-		{
-			foreach (GameObject go in transform.SelfAndDescendants().ToArray())
-				go.SendMessage(strMethod, value, go == this ? options : SendMessageOptions.DontRequireReceiver);
-		}
-
 		// Active objects only, by name or by a "parent/child" path ("/root/child" anchors at a root).
 		public static GameObject Find(string strName)
 		{
@@ -258,14 +248,8 @@ namespace UnityEngine
 		public void StopCoroutine(Coroutine routine) { EngineHost.StopCoroutines(this, c => c == routine); }
 		public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutines(this, c => c.routine == routine); }
 		public void StopCoroutine(string strMethod) { EngineHost.StopCoroutines(this, c => c.strMethod == strMethod); }
-		public void StopAllCoroutines() { EngineHost.StopCoroutines(this, c => true); }
 
-		public void Invoke(string strMethod, float fTime) { EngineHost.AddInvoke(this, strMethod, fTime, -1f); }
-		public void InvokeRepeating(string strMethod, float fTime, float fRepeatRate) { EngineHost.AddInvoke(this, strMethod, fTime, fRepeatRate); }
-		public void CancelInvoke() { EngineHost.CancelInvoke(this, null); }
-		public void CancelInvoke(string strMethod) { EngineHost.CancelInvoke(this, strMethod); }
-		public bool IsInvoking() { return EngineHost.IsInvoking(this, null); }
-		public bool IsInvoking(string strMethod) { return EngineHost.IsInvoking(this, strMethod); }
+		public void Invoke(string strMethod, float fTime) { EngineHost.AddInvoke(this, strMethod, fTime); }
 	}
 
 	// Instantiate's deep copy: the hierarchy, then each component's serialized fields, with

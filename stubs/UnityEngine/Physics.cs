@@ -27,12 +27,6 @@ namespace UnityEngine
 		static readonly string[] astrLayers = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "ScrollRectWindowUI" };
 
 		public static int NameToLayer(string strName) { return Array.IndexOf(astrLayers, strName); }
-		public static int GetMask(params string[] astrNames)
-		{
-			int iMask = 0;
-			foreach (string strName in astrNames) if (NameToLayer(strName) >= 0) iMask |= 1 << NameToLayer(strName);
-			return iMask;
-		}
 	}
 
 	public static class Physics

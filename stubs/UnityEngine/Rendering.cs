@@ -50,15 +50,12 @@ namespace UnityEngine
 			pixels = new Color32[iWidth * iHeight];
 		}
 
-		public bool Resize(int iWidth, int iHeight) { Reinitialize(iWidth, iHeight); return true; }
 		public void Apply() { }
 
 		public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
 		public void SetPixels32(Color32[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
 		public Color[] GetPixels() { return Array.ConvertAll(pixels, c => (Color)c); }
 		public void SetPixels(Color[] colors) { for (int i = 0; i < pixels.Length && i < colors.Length; i++) pixels[i] = colors[i]; }
-		public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
-		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color; }
 
 		// Nothing is rendered, so a read from the screen leaves the pixels as they are.
 		public void ReadPixels(Rect source, int iDestX, int iDestY) { }
@@ -223,7 +220,6 @@ namespace UnityEngine
 		public void SetFloat(string strName, float fValue) { dictFloats[strName] = fValue; }
 		public float GetFloat(string strName) { return dictFloats.TryGetValue(strName, out float f) ? f : 0f; }
 		public void SetVector(string strName, Vector4 v) { dictVectors[strName] = v; }
-		public Vector4 GetVector(string strName) { return dictVectors.TryGetValue(strName, out Vector4 v) ? v : new Vector4(); }
 		public void EnableKeyword(string strKeyword) { setKeywords.Add(strKeyword); }
 		public void DisableKeyword(string strKeyword) { setKeywords.Remove(strKeyword); }
 		public bool IsKeywordEnabled(string strKeyword) { return setKeywords.Contains(strKeyword); }

@@ -9,8 +9,6 @@ namespace Oculus.Platform.Models
 {
 	public class Error
 	{
-		public int Code;
-		public int HttpCode;
 		public string Message;
 	}
 }
@@ -19,15 +17,12 @@ namespace Oculus.Platform
 {
 	public static class Core
 	{
-		public static bool IsInitialized = false;
-
 		public static void AsyncInitialize()
 		{
 			if (GameObject.Find(CallbackRunner.strObjectName) == null)
 			{
 				new GameObject(CallbackRunner.strObjectName).AddComponent<CallbackRunner>();
 			}
-			IsInitialized = true;
 		}
 	}
 
@@ -35,7 +30,7 @@ namespace Oculus.Platform
 	{
 		public static Request IsUserEntitledToApplication()
 		{
-			return new Request(new Message(new Models.Error { Code = 1, HttpCode = 403, Message = "The user is not entitled to this application." }));
+			return new Request(new Message(new Models.Error { Message = "The user is not entitled to this application." }));
 		}
 	}
 
@@ -53,11 +48,6 @@ namespace Oculus.Platform
 		public bool IsError
 		{
 			get { return error != null; }
-		}
-
-		public Models.Error GetError()
-		{
-			return error;
 		}
 	}
 

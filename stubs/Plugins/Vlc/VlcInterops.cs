@@ -80,7 +80,6 @@ namespace Vlc.DotNet.Core.Interops
 		public class Description
 		{
 			public string Name;
-			public string LongName;
 		}
 
 		// libvlc_media_discoverer_category

@@ -21,13 +21,11 @@ namespace Vlc.DotNet.Core.Medias
 	public class VlcMedia
 	{
 		public string strPath;
-		public string[] strOptions;
 		public event EventHandler<VlcMediaSubItemAddedEventArgs> SubItemAdded;
 
 		public VlcMedia(VlcMediaPlayer player, string _strPath, params string[] _strOptions)
 		{
 			strPath = _strPath;
-			strOptions = _strOptions;
 		}
 	}
 }
