@@ -576,6 +576,10 @@ public class MenuController : MonoBehaviour
 			{
 				ChangeView(EMenuView.EVIEW_SMALL);
 			}
+			else if (eMenuView == EMenuView.EVIEW_SMALL)
+			{
+				ChangeView(EMenuView.EVIVEW_NEW_BROWSER);
+			}
 			else
 			{
 				ChangeView(EMenuView.EVIEW_LARGE);

@@ -124,6 +124,9 @@ public class BrowseTests : IDisposable
 		Assert.Equal("beta.mp4", Shown("MenuLarge").Last());
 		Open("ChangeView");
 		Assert.Equal(new[] { "alpha.mp4", "beta.mp4", "My Computer", strExt.Substring(0, 13) + "...", "Movies", "Sub" }, Shown("MenuSmall"));
+		Open("ChangeView");
+		Assert.Equal(new[] { "alpha.mp4", "beta.mp4" }, Files());
+		Assert.Contains(scene.ShownObjects(), go => go.name == "Favourite");
 
 		Open("ChangeView", 2.5f);
 		Open("Sub", 2.5f);

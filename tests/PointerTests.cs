@@ -226,6 +226,20 @@ public class PointerTests : IDisposable
 		Assert.False(scene.Get<RemoteOptionsFade>().IsPlaybackOptionActive());
 	}
 
+	// Exit and back close a panel's window without a click on it: its icon goes out and one click opens it again.
+	[Fact]
+	public void RemotePanelOpensOnTheFirstChoiceAfterExitOrBack()
+	{
+		Start(ESystem.CARDBOARD);
+		Do("aim MoviePlayOptions\nwait 1.2\naim Exit\nwait 1.2");
+		Assert.Equal("unactiveTexture", scene.Find("MoviePlayOptions").GetComponent<Renderer>().material.mainTexture.name);
+		Do("aim MoviePlayOptions\nwait 1.2");
+		Assert.True(Shown("TimeSlider"));
+		Start();
+		Do("key Backspace\nkey Backspace\naim SelectScenery\nkey Return\nkey Backspace\naim SelectScenery\nkey Return");
+		Assert.Equal(EWindow.ESCENERYTYPE_WINDOW, Window);
+	}
+
 	[Fact]
 	public void KeyboardTypesASearchOfTheYoutubeCatalogue()
 	{
