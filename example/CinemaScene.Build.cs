@@ -277,13 +277,21 @@ public partial class CinemaScene
 		voidConfig.scaleScreenIcon = Find("VoidScreenScaleChange").transform;
 		voidConfig.oculusObject = oculusRig;
 		GameObject batman = Make("Batman", sceneries.transform);
+		GameObject batmanScreen = Picture("BatmanScreen", batman.transform, 0f, 1.5f, 8f);
 		posManager.theaterPositions = Seats("Batman", batman.transform);
 		GameObject pool = Make("Pool", sceneries.transform);
+		GameObject poolScreen = Picture("PoolScreen", pool.transform, 0f, 2f, 10f);
 		posManager.boatPositions = Seats("Boat", pool.transform);
 		GameObject morgue = Make("Morgue", sceneries.transform);
+		GameObject morgueScreen = Picture("MorgueScreen", morgue.transform, 0f, 1f, 5f);
 		posManager.morguePositions = Seats("Morgue", morgue.transform);
 		GameObject sphere360 = Sphere("Sphere360", sceneries.transform, movie360Material);
 		GameObject sphere180 = Sphere("Sphere180", sceneries.transform, movie360Material);
+		foreach (GameObject screen in new[] { batmanScreen, poolScreen, morgueScreen })
+		{
+			screen.GetComponent<Renderer>().sharedMaterial = movieMaterial;
+		}
+		GameObject[] screens = { movieScreen, voidScreen, batmanScreen, poolScreen, morgueScreen, sphere360, sphere180 };
 		posManager.menuAndCameras = menuAndCameras;
 		posManager.lowIconActiveState = Find("LowSeatPosition").GetComponent<IconActiveState>();
 		posManager.middleIconActiveState = Find("MiddleSeatPosition").GetComponent<IconActiveState>();
@@ -311,8 +319,8 @@ public partial class CinemaScene
 		player.AddComponent<AudioManager_Fenredex>().scrollViewObjectManagerScript = Find("AudioChooseWindow").GetComponent<ScrollViewObjectManager>();
 		player.AddComponent<SubtitleManager>().scrollViewObjectManagerScript = Find("SubtitleChooseWindow").GetComponent<ScrollViewObjectManager>();
 		Make("VLCPlayer", player.transform).AddComponent<FenredexNativeRenderer>();
-		Make("UMPPlayer", player.transform).AddComponent<UniversalMediaPlayer>();
-		Make("EasyMoviePlayer", player.transform).AddComponent<EasyMovieMediaPlayerCtrl>();
+		Make("UMPPlayer", player.transform).AddComponent<UniversalMediaPlayer>().RenderingObjects = screens;
+		Make("EasyMoviePlayer", player.transform).AddComponent<EasyMovieMediaPlayerCtrl>().renderingObjects = screens;
 		GameObject subtitleText = Label("SubtitleText", player.transform, 0f, 0.5f, string.Empty);
 		subtitleText.transform.localPosition = new Vector3(0f, 0.5f, 7.9f);
 		subtitleText.AddComponent<SubtitleReader>().subtitleTextMesh = subtitleText.GetComponent<TextMesh>();
@@ -330,8 +338,7 @@ public partial class CinemaScene
 		Make("MediaFileBrowser", browsers.transform).AddComponent<MediaPlayerCtrl_FileBrowser>();
 		Make("ThumbCreator", browsers.transform).AddComponent<ThumbCreator>();
 		GameObject phone = Make("PhoneBrowser", browsers.transform);
-		phone.AddComponent<PhoneBrowser>();
-		phone.AddComponent<Ant_Discoverer>();
+		phone.AddComponent<PhoneBrowser>().localDiscoverer = phone.AddComponent<Ant_Discoverer>();
 		GameObject lan = Make("LanBrowser", browsers.transform);
 		lan.AddComponent<LanBrowser>();
 		lan.AddComponent<Ant_Discoverer>();

@@ -396,7 +396,7 @@ public partial class CinemaScene
 		}
 	}
 
-	/// <summary>One command: aim, key, button, gui, wait, show, quit. False once the program ends.</summary>
+	/// <summary>One command: aim, key, button, axis, gui, wait, show, quit. False once the program ends.</summary>
 	public bool Execute(string strLine, TextWriter output)
 	{
 		strLine = strLine.Trim();
@@ -437,8 +437,22 @@ public partial class CinemaScene
 						output.WriteLine("no button '" + strArg + "' on " + VR_System_Type.eStaticSystemType);
 					break;
 				case "gui":
-					GUI.ClickButton(strArg);
+					// "gui <label> #n" clicks the n-th button drawn with that label.
+					int iHash = strArg.LastIndexOf(" #");
+					if (iHash > 0 && int.TryParse(strArg.Substring(iHash + 2), out int iNth) && iNth > 0)
+						GUI.ClickButton(strArg.Substring(0, iHash).Trim(), iNth);
+					else
+						GUI.ClickButton(strArg);
 					Step();
+					break;
+				case "axis":
+					// "axis <name> <value>" holds an input axis at the value until it is set again.
+					string[] strAxis = strArg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+					float fValue;
+					if (strAxis.Length == 2 && float.TryParse(strAxis[1], NumberStyles.Float, CultureInfo.InvariantCulture, out fValue))
+					{ Input.SetAxis(strAxis[0], fValue); Step(); }
+					else
+						output.WriteLine("axis needs a name and a value: " + strArg);
 					break;
 				case "wait":
 					float fSeconds;
@@ -455,7 +469,7 @@ public partial class CinemaScene
 					break;
 				default:
 					if (!strCommand.StartsWith("#"))
-						output.WriteLine("unknown command: " + strCommand + " (aim, key, button, gui, wait, show, quit)");
+						output.WriteLine("unknown command: " + strCommand + " (aim, key, button, axis, gui, wait, show, quit)");
 					break;
 			}
 		}

@@ -116,6 +116,7 @@ public class BrowseTests : IDisposable
 
 		OpenMovies();
 		Assert.Equal(new[] { "My Computer", strExt, "Movies", "Sub" }, Dirs());
+		Assert.Empty(scene.Get<MedaiPlayerSampleGUI>().localDiscoverer.GetMedias());	// the phone browser lists into its own
 		Assert.Equal(new[] { "alpha.mp4", "beta.mp4" }, Files());
 
 		Open("ChangeView", 2.5f);

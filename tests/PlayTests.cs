@@ -165,6 +165,7 @@ public class PlayTests : IClassFixture<PlayTests.Movies>, IDisposable
 				Assert.Equal(strKeyword == "_STEREOMODE_LEFTRIGHT", material.IsKeywordEnabled("_STEREOMODE_LEFTRIGHT"));
 			}
 			Assert.True(ctrl.IsLoaded());
+			Assert.Contains("MovieScreen [64x48]", Do("show"));
 			Assert.False(ctrl.loadingNetworkFile.activeSelf);
 			Assert.Equal(20f, ctrl.GetDuration(), 0.1f);
 			float fPosition = ctrl.GetSeekPosition();

@@ -334,13 +334,13 @@ public class PointerTests : IDisposable
 	public void AxisScrollsAtFullTiltTheListThePointerIsOn()
 	{
 		OpenFolderList(ESystem.OCULUS);
-		HoldScrollInput(b => Input.SetAxis("ScrollingAnaloglAxis", b ? -0.9f : 0f), 5);
+		HoldScrollInput(b => Do("axis ScrollingAnaloglAxis " + (b ? "-0.9" : "0")), 5);
 		Assert.Null(scene.FindTarget("Folder15"));
 		Do("aim SearchObj");
-		HoldScrollInput(b => Input.SetAxis("ScrollingAnaloglAxis", b ? -1f : 0f), 5);
+		HoldScrollInput(b => Do("axis ScrollingAnaloglAxis " + (b ? "-1" : "0")), 5);
 		Assert.Null(scene.FindTarget("Folder15"));
 		Do("aim Folder02");
-		HoldScrollInput(b => Input.SetAxis("ScrollingAnaloglAxis", b ? -1f : 0f), 5);
+		HoldScrollInput(b => Do("axis ScrollingAnaloglAxis " + (b ? "-1" : "0")), 5);
 		Do("aim Folder15");
 	}
 

@@ -73,6 +73,7 @@ public class SceneryTests : IDisposable
 		{
 			Click(choice.Item1);
 			Assert.Equal(new[] { choice.Item2 }, Sceneries());
+			Assert.Contains(scene.ShownObjects(), go => go.GetComponent<Renderer>()?.sharedMaterial == Find("MovieScreen").GetComponent<Renderer>().sharedMaterial);
 			Assert.Equal(choice.Item2 != "Morgue", Find("HighSeatPosition").activeSelf);
 		}
 		Transform rig = Find("MenuAndCameras").transform;
@@ -362,6 +363,8 @@ public class SceneryTests : IDisposable
 		MedaiPlayerSampleGUI sample = scene.Get<MedaiPlayerSampleGUI>();
 		Func<string> listed = () => string.Join(" ", sample.localDiscoverer.GetMedias().Select(media => media.strTitle));
 
+		Run("gui Browse Network Dirs #2", "wait 1");
+		Assert.Equal("movies", string.Join(" ", sample.networkDiscoverer.GetMedias().Select(media => media.strTitle)));
 		Run("gui Browse Network Dirs", "wait 1");
 		Assert.Equal("movies", listed());
 		Run("gui movies", "wait 1");

@@ -1,6 +1,7 @@
 // Stands in for Easy Movie Texture's player component (EasyMovieMediaPlayerCtrl, a native player on
 // Android). What a movie holds comes from MediaProbe (ffprobe); positions are in milliseconds and
-// volume 0..100, as MediaPlayerCtrl converts them; time runs in Update and the end calls OnEnd.
+// volume 0..100, as MediaPlayerCtrl converts them; time runs in Update and the end calls OnEnd. A
+// loaded movie's picture goes onto renderingObjects (set in the inspector).
 using UnityEngine;
 
 public class EasyMovieMediaPlayerCtrl : MonoBehaviour
@@ -26,6 +27,7 @@ public class EasyMovieMediaPlayerCtrl : MonoBehaviour
 	public int iAudioTrack = 0;
 	public int iSubTrack = -1;
 	public string strSubEncoding = string.Empty;
+	public GameObject[] renderingObjects;
 
 	/// <summary>
 	/// Opens a path or uri (a bare name from StreamingAssets) and plays it, as the player's auto play
@@ -47,6 +49,7 @@ public class EasyMovieMediaPlayerCtrl : MonoBehaviour
 			MediaProbe.AnswerCouldNotOpen();
 			return;
 		}
+		probe.RenderOnto(renderingObjects);
 		eCurrentState = MEDIAPLAYER_STATE.READY;
 		Play();
 	}

@@ -1,7 +1,8 @@
 // Stands in for the demuxing part of the three media engines (libVLC, the Universal Media Player
 // and Easy Movie Texture native players): what a loaded file holds (duration, picture size, audio
 // and subtitle streams) is asked of ffprobe from Debian's ffmpeg package. Also the engines' native
-// answer to a path that will not open (MediaPlayerCtrl.CouldNotOpenTheFile through UnitySendMessage).
+// answer to a path that will not open (MediaPlayerCtrl.CouldNotOpenTheFile through UnitySendMessage),
+// and the picture the Universal Media Player and Easy Movie Texture put on the objects they render onto.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -78,6 +79,19 @@ public class MediaProbe
 	public string[] GetSubtitleNames()
 	{
 		return subtitleTracks.ConvertAll(t => t.strName).ToArray();
+	}
+
+	/// <summary>
+	/// A native player's picture: a texture of the movie's size on the material of each object it
+	/// renders onto, as FenredexNativeRenderer puts its own on the screens' materials.
+	/// </summary>
+	public void RenderOnto(GameObject[] renderingObjects)
+	{
+		Texture2D texture = new Texture2D(iWidth, iHeight);
+		foreach (GameObject go in renderingObjects ?? new GameObject[0])
+		{
+			go.GetComponent<Renderer>().sharedMaterial.mainTexture = texture;
+		}
 	}
 
 	/// <summary>

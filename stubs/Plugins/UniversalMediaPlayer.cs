@@ -1,6 +1,7 @@
 // Stands in for the Universal Media Player component (UniversalMediaPlayer, a native player on
 // Android/iOS). What a movie holds comes from MediaProbe (ffprobe); time and length are in
-// milliseconds and volume 0..100, as MediaPlayerCtrl converts them; time runs in Update.
+// milliseconds and volume 0..100, as MediaPlayerCtrl converts them; time runs in Update. An opened
+// movie's picture goes onto RenderingObjects (set in the inspector).
 using UnityEngine;
 
 public class UniversalMediaPlayer : MonoBehaviour
@@ -16,6 +17,7 @@ public class UniversalMediaPlayer : MonoBehaviour
 	public bool IsPlaying;
 	public MediaTrackInfo[] AudioTracks = new MediaTrackInfo[0];
 	public MediaTrackInfo AudioTrack;
+	public GameObject[] RenderingObjects;
 
 	MediaProbe probe;
 	float fTime;
@@ -64,6 +66,7 @@ public class UniversalMediaPlayer : MonoBehaviour
 				MediaProbe.AnswerCouldNotOpen();
 				return;
 			}
+			probe.RenderOnto(RenderingObjects);
 			fTime = 0;
 			AudioTracks = new MediaTrackInfo[probe.audioTracks.Count];
 			for (int i = 0; i < AudioTracks.Length; i++)

@@ -1,6 +1,8 @@
 // Stand-in of the Unity engine's immediate-mode GUI (GUI, GUILayout, GUIStyle): labels and buttons
-// drawn in the last OnGUI pass are listed, and a button is pressed when the host clicks its label.
+// drawn in the last OnGUI pass are listed, and a button is pressed when the host clicks its label
+// (the n-th button drawn with that label, the first by default).
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -15,7 +17,7 @@ namespace UnityEngine
 		static List<string> lDrawing = new List<string>();
 		public static List<string> DrawnTexts = new List<string>();
 
-		public static void ClickButton(string strLabel) { lClicks.Add(strLabel); }
+		public static void ClickButton(string strLabel, int iNth = 1) { lClicks.Add(iNth + " " + strLabel); }
 
 		internal static void BeginPass()
 		{
@@ -35,7 +37,7 @@ namespace UnityEngine
 		internal static bool DrawButton(string strText)
 		{
 			lDrawing.Add(strText);
-			return lClicksNow.Remove(strText);
+			return lClicksNow.Remove(lDrawing.Count(s => s == strText) + " " + strText);
 		}
 
 		public static void Label(Rect position, string strText, GUIStyle style) { lDrawing.Add(strText); }
