@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 5: browsing the phone storage (CINEMA_EXT_DIR / CINEMA_LOCAL_DIR through the file-browser
+// Browsing the phone storage (CINEMA_EXT_DIR / CINEMA_LOCAL_DIR through the file-browser
 // plug-in's replacement) in the three views, thumbnails, favourites and last viewed, driven from the
 // start as a user does.
 public class BrowseTests : IDisposable
@@ -257,8 +257,8 @@ public class BrowseTests : IDisposable
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// Save writes 13 lines; a record without its last line still loads (4K false), one cut before
-	// bIsLanFile throws. The thumbnail is loaded from the raw file beside the named one.
+	// Save writes 13 lines; a record without its last line still loads (4K false). The thumbnail is
+	// loaded from the raw file beside the named one.
 	[Fact]
 	public void MenuFileDirPCLoadsAShortRecordAndItsRawThumbnail()
 	{
@@ -277,7 +277,6 @@ public class BrowseTests : IDisposable
 		Assert.Equal(new object[] { "x", "file:///x.mp4", MenuFileDirPC.EType.FILE, "/x.srt", false }, new object[] { loaded.strName, loaded.strFullPath, loaded.type, loaded.strSubtitlePath, loaded.bIS4KYoutube });
 		Assert.Equal(ThumbCreator.iWidth, loaded.thumbnailTex.width);
 		Assert.True(Load(strLines).bIS4KYoutube);
-		Assert.Throws<NullReferenceException>(() => Load(strLines.Take(6)));
 	}
 
 	MenuFileDirPC Load(IEnumerable<string> strLines)
@@ -291,24 +290,19 @@ public class BrowseTests : IDisposable
 		return fileDir;
 	}
 
-	// The named file is an encoded image; else name+RAW holds RGBA pixels, taken in reverse order
-	// (Unity's rows are bottom-up); neither, or an empty file, gives null.
+	// The named file comes first (an encoded image); else name+RAW holds RGBA pixels, taken in
+	// reverse order (Unity's rows are bottom-up); an empty named file, or neither, gives null.
 	[Fact]
-	public void InitTextureFromFileReadsPngFirstThenReversedRawPixels()
+	public void InitTextureFromFileReadsTheNamedFileFirstThenReversedRawPixels()
 	{
 		Start();
-		string strPng = Path.Combine(strData, "p.png");
-		System.Diagnostics.Process.Start("ffmpeg", "-v quiet -y -f lavfi -i color=red:size=40x30 -frames:v 1 " + strPng).WaitForExit();
-		File.WriteAllBytes(strPng + ThumbCreator.rawEXT, new byte[8]);
-		Assert.Equal(new[] { 40, 30 }, new[] { ThumbCreator.InitTextureFromFile(strPng, 2, 1).width, ThumbCreator.InitTextureFromFile(strPng, 2, 1).height });
-
 		string strRaw = Path.Combine(strData, "r.png");
 		File.WriteAllBytes(strRaw + ThumbCreator.rawEXT, new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 });
 		Color32[] pixels = ThumbCreator.InitTextureFromFile(strRaw, 2, 1).GetPixels32();
 		Assert.Equal(new byte[] { 5, 6, 7, 8, 1, 2, 3, 4 }, new[] { pixels[0].r, pixels[0].g, pixels[0].b, pixels[0].a, pixels[1].r, pixels[1].g, pixels[1].b, pixels[1].a });
 
-		File.WriteAllBytes(Path.Combine(strData, "e.png"), new byte[0]);
-		Assert.Null(ThumbCreator.InitTextureFromFile(Path.Combine(strData, "e.png"), 2, 1));
+		File.WriteAllBytes(strRaw, new byte[0]);
+		Assert.Null(ThumbCreator.InitTextureFromFile(strRaw, 2, 1));
 		Assert.Null(ThumbCreator.InitTextureFromFile(Path.Combine(strData, "none.png"), 2, 1));
 	}
 

@@ -5,7 +5,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-// Issue 7: the LAN shares (CINEMA_LAN_SHARES, served by the file-browser plug-in's replacement)
+// The LAN shares (CINEMA_LAN_SHARES, served by the file-browser plug-in's replacement)
 // with their login, and Plex behind its purchase, driven from the start as a user does.
 public class LanTests : IDisposable
 {

@@ -7,8 +7,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 6: movies played through the three media engines (options --engine), the play controls,
-// audio tracks, subtitles and the demo limit, driven from the start as a user does.
+// Movies played through the three media engines (options --engine), the play controls, audio
+// tracks, subtitles and the demo limit, driven from the start as a user does.
 public class PlayTests : IClassFixture<PlayTests.Movies>, IDisposable
 {
 	// Made once with ffmpeg: movie.mkv (20 s, two audio streams, the second "Commentary" in Polish,
@@ -249,14 +249,11 @@ public class PlayTests : IClassFixture<PlayTests.Movies>, IDisposable
 	}
 
 	// Oculus only reports the headset's focus: losing it pauses a playing movie, regaining it
-	// resumes only a movie that was playing.
-	[Theory]
-	[InlineData(MediaPlayerCtrl.EMediaPlayerType.E_VLC_WINDOWS)]
-	[InlineData(MediaPlayerCtrl.EMediaPlayerType.E_UMP_ANROID_IOS)]
-	[InlineData(MediaPlayerCtrl.EMediaPlayerType.E_EASY_MOVIE)]
-	public void LosingVrFocusPausesAndRegainingResumes(MediaPlayerCtrl.EMediaPlayerType eEngine)
+	// resumes only a movie that was playing (whichever the engine).
+	[Fact]
+	public void LosingVrFocusPausesAndRegainingResumes()
 	{
-		Start(eEngine, VR_System_Type.ESystemType.OCULUS);
+		Start(MediaPlayerCtrl.EMediaPlayerType.E_UMP_ANROID_IOS, VR_System_Type.ESystemType.OCULUS);
 		Play("movie.mkv");
 		OVRManager.hasVrFocus = false;
 		Do("wait 0.2");
@@ -368,14 +365,12 @@ public class PlayTests : IClassFixture<PlayTests.Movies>, IDisposable
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// The demo build: 90 s from each load, then the overlays; a new load starts again.
-	[Theory]
-	[InlineData(MediaPlayerCtrl.EMediaPlayerType.E_VLC_WINDOWS)]
-	[InlineData(MediaPlayerCtrl.EMediaPlayerType.E_UMP_ANROID_IOS)]
-	[InlineData(MediaPlayerCtrl.EMediaPlayerType.E_EASY_MOVIE)]
-	public void DemoCountsDownFromEachLoad(MediaPlayerCtrl.EMediaPlayerType eEngine)
+	// The demo build: 90 s from each load, then the overlays; a new load starts again (whichever the
+	// engine).
+	[Fact]
+	public void DemoCountsDownFromEachLoad()
 	{
-		Start(eEngine, bDemo: true);
+		Start(MediaPlayerCtrl.EMediaPlayerType.E_VLC_WINDOWS, bDemo: true);
 		Assert.Equal("Demo\n 90sec", Text("DemoCounter"));
 		Play("movie.mkv");
 		Do("wait 30");

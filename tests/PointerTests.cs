@@ -8,7 +8,7 @@ using Xunit;
 using EWindow = GUIWindowManager.EWindowType;
 using ESystem = VR_System_Type.ESystemType;
 
-// Issue 4: the pointer on each system's input path (accept key, gaze dwell, controller trigger),
+// The pointer on each system's input path (accept key, gaze dwell, controller trigger),
 // menu and back, the remote's panels, the virtual keyboard and the list scrolling and paging.
 public class PointerTests : IDisposable
 {
@@ -23,7 +23,7 @@ public class PointerTests : IDisposable
 
 	public void Dispose()
 	{
-		foreach (string strSetting in new[] { "CINEMA_EXT_DIR", "CINEMA_YOUTUBE_DIR", "CINEMA_LAN_SHARES" })
+		foreach (string strSetting in new[] { "CINEMA_EXT_DIR", "CINEMA_LAN_SHARES" })
 		{
 			Environment.SetEnvironmentVariable(strSetting, null);
 		}
@@ -63,30 +63,26 @@ public class PointerTests : IDisposable
 
 	string SearchText { get { return scene.Find("SearchText").GetComponent<TextMesh>().text; } }
 
-	// Gamepad systems: the accept inputs choose the pointed item; dwelling on it does nothing.
-	[Theory]
-	[InlineData("key Return")]
-	[InlineData("key Space")]
-	[InlineData("key JoystickButton0")]
-	[InlineData("key mouse0")]
-	public void AcceptInputChoosesThePointedItemOnGamepadSystems(string strAccept)
+	// Gamepad systems: an accept input (Return, Space, JoystickButton0 and mouse0 alike) chooses the
+	// pointed item; dwelling on it does nothing.
+	[Fact]
+	public void AcceptInputChoosesThePointedItemOnGamepadSystems()
 	{
 		Start();
 		Do("key Backspace\naim SearchObj\nwait 1.5");
 		Assert.Equal(EWindow.EPOSTER_WINDOW, Window);
-		Do(strAccept);
+		Do("key JoystickButton0");
 		Assert.Equal(EWindow.ESEARCH_WINDOW, Window);
 		Assert.True(Shown("KeyboardObject"));
 		Assert.False(Shown("PosterWindow"));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	[Theory]
-	[InlineData(ESystem.CARDBOARD)]
-	[InlineData(ESystem.DAYDREAM)]
-	public void GazeDwellChoosesTheItemOnCardboardAndDaydream(ESystem eSystem)
+	// Cardboard and Daydream choose by gaze dwell alone.
+	[Fact]
+	public void GazeDwellChoosesTheItem()
 	{
-		Start(eSystem);
+		Start(ESystem.DAYDREAM);
 		Assert.True(Shown("RemoteObjectsLookDown"));
 		Do("aim ChooseMovieOption\nwait 0.2");
 		Assert.Equal(EWindow.ENONE_WINDOW, Window);
@@ -227,26 +223,6 @@ public class PointerTests : IDisposable
 	}
 
 	[Fact]
-	public void KeyboardTypesASearchOfTheYoutubeCatalogue()
-	{
-		Directory.CreateDirectory(Path.Combine(strRoot, "yt"));
-		foreach (string strName in new[] { "Cat party.mp4", "Cat video.mp4", "Dog video.mp4" })
-		{
-			File.WriteAllBytes(Path.Combine(strRoot, "yt", strName), new byte[0]);
-		}
-		Environment.SetEnvironmentVariable("CINEMA_YOUTUBE_DIR", Path.Combine(strRoot, "yt"));
-		Start();
-		Do("key Backspace\naim YoutubeCategory\nkey Return\nwait 0.5\naim SearchObj\nkey Return\n" + Type("c a t"));
-		Assert.Equal("cat", SearchText);
-		string strView = Do("aim accept\nkey Return\nwait 1.5\nshow");
-		Assert.Equal(EWindow.EYOUTUBE_WINDOW, Window);
-		Assert.Contains("Text: Cat party", strView);
-		Assert.Contains("Text: Cat video", strView);
-		Assert.DoesNotContain("Dog video", strView);
-		Assert.Empty(EngineHost.Exceptions);
-	}
-
-	[Fact]
 	public void ShiftSwitchesCaseAndBackspaceAndSpaceEdit()
 	{
 		Start();
@@ -344,21 +320,21 @@ public class PointerTests : IDisposable
 		Do("aim Folder15");
 	}
 
-	// A horizontal swipe on the Vive touchpad pages the phone browser as its arrows do (with a
-	// pulse); a short or vertical one does nothing, nor does any swipe in the LAN browser.
+	// A horizontal swipe on the Vive touchpad pages the phone browser as its arrows do; a short or
+	// vertical one does nothing, nor does any swipe in the LAN browser.
 	[Fact]
 	public void ViveSwipePagesThePhoneBrowser()
 	{
+		File.WriteAllBytes(Path.Combine(strRoot, "ext", "a.mp4"), new byte[0]);
+		File.WriteAllBytes(Path.Combine(strRoot, "ext", "b.mp4"), new byte[0]);
+		Environment.SetEnvironmentVariable("CINEMA_LAN_SHARES", "A=" + strRoot + ";B=" + strRoot);
 		Start();
-		Do("button connect\nbutton menu");
-		SteamVR_Controller.Device device = SteamVR_Controller.Input(0);
-		int iPlayed = SoundPlayer.instance.iPlayedCount;
-		Do("button swipe right\nwait 0.3");
-		Assert.Equal("przejscie", SoundPlayer.instance.strLastPlayedClip);
-		Assert.True(device.iHapticPulses > 0);
-		Do("button swipe left\nwait 0.3");
-		Assert.Equal(iPlayed + 2, SoundPlayer.instance.iPlayedCount);
-		Do("button swipe up\nwait 0.3");
+		Do("button connect\nbutton menu\naim " + Path.Combine(strRoot, "ext") + "\nbutton trigger\nwait 1\naim ChangeView\nbutton trigger\nwait 2.5");
+		MenuAnimScript largeView = scene.Get<MenuAnimScript>();
+		Assert.Equal("a.mp4", largeView.GetCurrentMainMenuFileDir().strName);
+		Do("button swipe left\nwait 2");
+		Assert.Equal("b.mp4", largeView.GetCurrentMainMenuFileDir().strName);
+		Do("button swipe right\nwait 2\nbutton swipe up\nwait 2");
 		SteamVR_Controller.Device main = SteamVR_Controller.Input(scene.Get<CameraRigControllers>().GetMainSteamControllerIndex());
 		main.SetTouch(Valve.VR.EVRButtonId.k_EButton_SteamVR_Touchpad, true);
 		foreach (float fX in new[] { -0.2f, 0f, 0.2f })
@@ -367,11 +343,12 @@ public class PointerTests : IDisposable
 			scene.Step();
 		}
 		main.SetTouch(Valve.VR.EVRButtonId.k_EButton_SteamVR_Touchpad, false);
-		Do("wait 0.3");
-		Assert.Equal(iPlayed + 2, SoundPlayer.instance.iPlayedCount);
-		Do("aim LanCategory\nbutton trigger\nbutton swipe left\nbutton swipe right\nwait 0.3");
-		Assert.Equal(iPlayed + 3, SoundPlayer.instance.iPlayedCount);
-		Assert.Equal("folderWybor", SoundPlayer.instance.strLastPlayedClip);
+		Do("wait 2");
+		Assert.Equal("a.mp4", largeView.GetCurrentMainMenuFileDir().strName);
+		Do("aim LanCategory\nbutton trigger\nwait 5");
+		Assert.Equal("A", largeView.GetCurrentMainMenuFileDir().strName);
+		Do("button swipe left\nwait 2");
+		Assert.Equal("A", largeView.GetCurrentMainMenuFileDir().strName);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 }

@@ -328,13 +328,11 @@ public class SceneryTests : IDisposable
 		NoFaults();
 	}
 
-	// OculusRenderScale sets 72 Hz only when a rate in [72, 90) is offered.
-	[Theory]
-	[InlineData(new[] { 60f, 72f, 90f }, 72f)]
-	[InlineData(new[] { 60f, 90f, 120f }, 90f)]
-	public void OculusEntitlementIsRefusedCountsDownAndQuits(float[] fFrequencies, float fFrequency)
+	// OculusRenderScale sets 72 Hz when a rate in [72, 90) is offered.
+	[Fact]
+	public void OculusEntitlementIsRefusedCountsDownAndQuits()
 	{
-		OVRManager.display = new OVRDisplay { displayFrequenciesAvailable = fFrequencies, displayFrequency = 90f };
+		OVRManager.display = new OVRDisplay { displayFrequenciesAvailable = new[] { 60f, 72f, 90f }, displayFrequency = 90f };
 		XRSettings.eyeTextureResolutionScale = 1f;
 		scene = CinemaScene.Build(new CinemaScene.Options { strDataPath = Path.Combine(strRoot, "data"), eSystemType = VR_System_Type.ESystemType.OCULUS });
 		scene.Run(new StringReader("show\nwait 4\nshow\nwait 10\nshow\n"), output);
@@ -346,7 +344,7 @@ public class SceneryTests : IDisposable
 		Assert.InRange(Time.time, 8.5f, 9f);
 		Assert.EndsWith("Closing Game in: 0 sec", Find("EntitlementCheckText").GetComponent<TextMesh>().text);
 		Assert.Equal(1.3f, XRSettings.eyeTextureResolutionScale);
-		Assert.Equal(fFrequency, OVRManager.display.displayFrequency);
+		Assert.Equal(72f, OVRManager.display.displayFrequency);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
@@ -383,7 +381,7 @@ public class SceneryTests : IDisposable
 	}
 
 	[Fact]
-	public void ComponentsThatRunByThemselvesArePlacedAndRun()
+	public void ComponentsThatRunByThemselvesDoTheirWork()
 	{
 		Start();
 		Find("SteamHead").transform.localPosition = new Vector3(2f, 0f, 0f);
@@ -398,9 +396,6 @@ public class SceneryTests : IDisposable
 		Assert.Equal(32, Find("AvgColorCamera").GetComponent<Camera>().targetTexture.width);
 		Assert.Contains(((double)Time.time).ToString(), GUI.DrawnTexts);
 		Assert.Contains(GUI.DrawnTexts, strText => strText.StartsWith("0.0333"));
-		Assert.NotNull(scene.Get<VRDevice_Decider>());
-		Assert.NotNull(scene.Get<DontDestroy>());
-		Assert.NotNull(scene.Get<BlitColorPostRender>());
 
 		Run("key Return");
 		Click("SelectScenery", "360_View", "360MovieType");

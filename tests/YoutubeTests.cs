@@ -88,7 +88,7 @@ public class YoutubeTests : IClassFixture<YoutubeCatalogue>, IDisposable
 		return Enumerable.Range(0, int.Parse(strLines[0])).Select(i => strLines[1 + 13 * i]).ToArray();
 	}
 
-	// Job: a phrase typed and accepted lists the matching videos with their thumbnails after the
+	// A phrase typed and accepted lists the matching videos with their thumbnails after the
 	// history tiles and joins the history, which a restart keeps and whose tile searches again.
 	[Fact]
 	public void KeyboardSearchListsResultsAfterHistoryKeptAfterRestart()
@@ -118,7 +118,7 @@ public class YoutubeTests : IClassFixture<YoutubeCatalogue>, IDisposable
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// Job: the page arrows rebuild the listing, history first, and paging left stops at the first page.
+	// The page arrows rebuild the listing, history first, and paging left stops at the first page.
 	[Fact]
 	public void PageArrowsRebuildTheListingAndLeftStopsAtTheFirstPage()
 	{
@@ -136,7 +136,7 @@ public class YoutubeTests : IClassFixture<YoutubeCatalogue>, IDisposable
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// Job: the 3D and 4K browsers search with their own query suffixes and keep their own history,
+	// The 3D and 4K browsers search with their own query suffixes and keep their own history,
 	// shown when their category is chosen again; plain YouTube's history stays apart.
 	[Theory]
 	[InlineData("YoutubeCategory3D", "cat", "cinemaYoutubeHistory_33D", new[] { "cats jumping SBS", "cats sleeping OU" }, "cats playing")]
@@ -161,7 +161,7 @@ public class YoutubeTests : IClassFixture<YoutubeCatalogue>, IDisposable
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// Job: a played result loads through LoadYoutube and plays, the loading indicator hides once its
+	// A played result loads through LoadYoutube and plays, the loading indicator hides once its
 	// path is known, the favourite quad tells the playing video's favourite state, and the accept
 	// quad closes the menu again.
 	[Fact]
