@@ -49,6 +49,7 @@ public partial class CinemaScene
 		// Awake opens the first window) last. Component order is Start order: MenuController last.
 		GameObject managers = Make("Managers", root.transform);
 		GUIWindowManager windowManager = managers.AddComponent<GUIWindowManager>();
+		managers.AddComponent<AudioSource>();
 		managers.AddComponent<SoundPlayer>();
 		VR_System_Type systemType = managers.AddComponent<VR_System_Type>();
 		if (options.eSystemType.HasValue)

@@ -508,7 +508,7 @@ public partial class CinemaScene
 	}
 
 	/// <summary>
-	/// Fills every project component's unset inspector fields: textures, sprites and materials with
+	/// Fills every project component's unset inspector fields: textures, sprites, materials and audio clips with
 	/// placeholders, objects by the field's name, components by the field's name or else by type,
 	/// nearest first (own object and children, then the parents' subtrees), within the prefab for
 	/// a prefab's components.
@@ -568,6 +568,7 @@ public partial class CinemaScene
 	{
 		if (type == typeof(Texture2D) || type == typeof(Texture)) return Placeholder(strField);
 		if (type == typeof(Sprite)) return new Sprite { name = strField, texture = Placeholder(strField) };
+		if (type == typeof(AudioClip)) return new AudioClip { name = strField };
 		if (type == typeof(Material)) return new Material(Shader.Find("Unlit/Texture")) { name = strField };
 		if (type == typeof(GUIStyle)) return new GUIStyle();
 		if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type)) return null;

@@ -1,28 +1,27 @@
 using UnityEngine;
 
 /// <summary>
-/// Plays the menu sounds. The last played clip's name and the count of plays are kept.
+/// Plays the menu sounds through the AudioSource beside it.
 /// </summary>
 public class SoundPlayer : MonoBehaviour
 {
 	public static SoundPlayer instance;
 
-	public string strLastPlayedClip = string.Empty;
-	public int iPlayedCount = 0;
+	public AudioClip przejscieClip;
+	public AudioClip folderWyborClip;
+	public AudioClip favClip;
+	public AudioClip klawClip;
+
+	AudioSource audioSource;
 
 	void Awake()
 	{
 		instance = this;
+		audioSource = GetComponent<AudioSource>();
 	}
 
-	public void PrzejsciePlay() { Play("przejscie"); }
-	public void FolderWyborPlay() { Play("folderWybor"); }
-	public void FavPlay() { Play("fav"); }
-	public void KlawPlay() { Play("klaw"); }
-
-	void Play(string strClipName)
-	{
-		strLastPlayedClip = strClipName;
-		iPlayedCount++;
-	}
+	public void PrzejsciePlay() { audioSource.PlayOneShot(przejscieClip); }
+	public void FolderWyborPlay() { audioSource.PlayOneShot(folderWyborClip); }
+	public void FavPlay() { audioSource.PlayOneShot(favClip); }
+	public void KlawPlay() { audioSource.PlayOneShot(klawClip); }
 }
