@@ -1,6 +1,6 @@
 // Stands in for the native renderer plug-in (RenderPlugin) that copies a decoded video frame into a
-// texture on the render thread. Plain: it keeps each renderer's texture and last frame, and the
-// render event "uploads" the frame when its size matches the texture's.
+// texture on the render thread. Plain: it keeps each renderer's texture size and last frame; the
+// render event draws nothing.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -9,14 +9,12 @@ public static class RenderPlugin
 {
 	public class RendererState
 	{
-		public IntPtr texturePtr;
-		public int iTextureWidth, iTextureHeight, iTextureBPP;
+		public int iTextureWidth, iTextureHeight;
 		public IntPtr framePtr;
-		public int iFrameWidth, iFrameHeight, iFrameBPP;
-		public int iFramesUploaded;
+		public int iFrameWidth, iFrameHeight;
 	}
 
-	public static Dictionary<int, RendererState> renderers = new Dictionary<int, RendererState>();
+	static Dictionary<int, RendererState> renderers = new Dictionary<int, RendererState>();
 	static int iLastId = 0;
 
 	public static int CreateRenderer()
@@ -42,10 +40,8 @@ public static class RenderPlugin
 		RendererState renderer = Get(iId);
 		if (renderer != null)
 		{
-			renderer.texturePtr = texturePtr;
 			renderer.iTextureWidth = iWidth;
 			renderer.iTextureHeight = iHeight;
-			renderer.iTextureBPP = iBPP;
 		}
 	}
 
@@ -57,7 +53,6 @@ public static class RenderPlugin
 			renderer.framePtr = framePtr;
 			renderer.iFrameWidth = iWidth;
 			renderer.iFrameHeight = iHeight;
-			renderer.iFrameBPP = iBPP;
 		}
 	}
 
@@ -73,11 +68,6 @@ public static class RenderPlugin
 	[UnmanagedCallersOnly(CallConvs = new[] { typeof(System.Runtime.CompilerServices.CallConvCdecl) })]
 	static void OnRenderEvent(int iId)
 	{
-		RendererState renderer = Get(iId);
-		if (renderer != null && renderer.framePtr != IntPtr.Zero && renderer.iFrameWidth == renderer.iTextureWidth && renderer.iFrameHeight == renderer.iTextureHeight)
-		{
-			renderer.iFramesUploaded++;
-		}
 	}
 
 	static RendererState Get(int iId)

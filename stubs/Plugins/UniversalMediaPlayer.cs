@@ -7,7 +7,6 @@ public class UniversalMediaPlayer : MonoBehaviour
 {
 	public class MediaTrackInfo
 	{
-		public int Id;
 		public string Name;
 	}
 
@@ -68,7 +67,7 @@ public class UniversalMediaPlayer : MonoBehaviour
 			AudioTracks = new MediaTrackInfo[probe.audioTracks.Count];
 			for (int i = 0; i < AudioTracks.Length; i++)
 			{
-				AudioTracks[i] = new MediaTrackInfo { Id = probe.audioTracks[i].iIndex, Name = probe.audioTracks[i].strName };
+				AudioTracks[i] = new MediaTrackInfo { Name = probe.audioTracks[i].strName };
 			}
 			AudioTrack = AudioTracks.Length > 0 ? AudioTracks[0] : null;
 		}

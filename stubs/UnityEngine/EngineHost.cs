@@ -19,7 +19,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string strMethod;
 		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object wait;
 		internal double dResumeTime;
@@ -33,7 +32,6 @@ namespace UnityEngine
 		static List<MonoBehaviour> lBehaviours = new List<MonoBehaviour>();
 		static List<Coroutine> lCoroutines = new List<Coroutine>();
 		static List<InvokeEntry> lInvokes = new List<InvokeEntry>();
-		static List<KeyValuePair<Object, double>> lDestroyQueue = new List<KeyValuePair<Object, double>>();
 		static Queue<string[]> qMessages = new Queue<string[]>();
 		static Dictionary<Type, Dictionary<string, MethodInfo>> dictMessageCache = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 		static bool bInEndOfFrame;
@@ -88,12 +86,6 @@ namespace UnityEngine
 			bInEndOfFrame = true;
 			RunCoroutines();
 			bInEndOfFrame = false;
-			foreach (var pair in lDestroyQueue.ToArray())
-			{
-				if (pair.Value > Time.dTime + 1e-6) continue;
-				lDestroyQueue.Remove(pair);
-				DestroyNow(pair.Key);
-			}
 		}
 
 		public static void Shutdown()
@@ -110,7 +102,6 @@ namespace UnityEngine
 			lBehaviours.Clear();
 			lCoroutines.Clear();
 			lInvokes.Clear();
-			lDestroyQueue.Clear();
 			lock (qMessages) qMessages.Clear();
 			Exceptions.Clear();
 			bQuit = false;
@@ -152,7 +143,7 @@ namespace UnityEngine
 			try
 			{
 				object result = method.Invoke(mb, method.GetParameters().Length == 1 ? new[] { value } : null);
-				if (result is IEnumerator routine) StartCoroutine(mb, routine, null);
+				if (result is IEnumerator routine) StartCoroutine(mb, routine);
 			}
 			catch (TargetInvocationException e) { LogException(e.InnerException); }
 			return true;
@@ -198,8 +189,6 @@ namespace UnityEngine
 			else if (mb.bOnEnableSent) { mb.bOnEnableSent = false; Call(mb, "OnDisable"); }
 		}
 
-		internal static void QueueDestroy(Object obj, float fDelay) { lDestroyQueue.Add(new KeyValuePair<Object, double>(obj, Time.dTime + fDelay)); }
-
 		internal static void DestroyNow(Object obj)
 		{
 			if (obj.bDestroyed) return;
@@ -241,7 +230,7 @@ namespace UnityEngine
 		}
 
 		// ---- coroutines ----
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string strMethod)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (owner.bDestroyed || !owner.go.activeInHierarchy)
@@ -249,7 +238,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var co = new Coroutine { owner = owner, routine = routine, strMethod = strMethod };
+			var co = new Coroutine { owner = owner, routine = routine };
 			co.stack.Push(routine);
 			lCoroutines.Add(co);
 			Resume(co);

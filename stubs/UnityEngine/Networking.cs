@@ -40,10 +40,8 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get { return bDone; } }
-		public float progress { get { return bDone ? 1f : 0f; } }
 		public string error { get { return bDone ? strError : null; } }
 		public byte[] bytes { get { return bDone && abData != null ? abData : new byte[0]; } }
-		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 
 		// A new texture each time, as in Unity; named after the file it came from.
 		public Texture2D texture

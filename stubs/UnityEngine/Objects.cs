@@ -7,8 +7,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
 	public class Object
 	{
 		[NonSerialized] internal bool bDestroyed;
@@ -34,7 +32,6 @@ namespace UnityEngine
 		public int GetInstanceID() { return GetHashCode(); }
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
 
 		public static Object Instantiate(Object original, Transform parent)
 		{
@@ -51,13 +48,6 @@ namespace UnityEngine
 			if (parent != null) clone.transform.SetParent(parent, false);
 			if (clone.activeInHierarchy) EngineHost.Activate(clone);
 			return (Object)map[original];
-		}
-
-		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float fDelay)
-		{
-			if (obj == null) return;
-			EngineHost.QueueDestroy(obj, fDelay);
 		}
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
@@ -142,7 +132,6 @@ namespace UnityEngine
 
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool bIncludeInactive) { return GetComponentsInChildren<T>(bIncludeInactive).FirstOrDefault(); }
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool bIncludeInactive)
 		{
 			var result = new List<T>();
@@ -161,16 +150,13 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public void SendMessage(string strMethod) { SendMessage(strMethod, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string strMethod, object value) { SendMessage(strMethod, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string strMethod, SendMessageOptions options) { SendMessage(strMethod, null, options); }
-		public void SendMessage(string strMethod, object value, SendMessageOptions options)
+		public void SendMessage(string strMethod, object value)
 		{
 			if (!activeInHierarchy) return;
 			bool bFound = false;
 			foreach (Component c in components.ToArray())
 				if (c is MonoBehaviour mb && !mb.bDestroyed) bFound |= EngineHost.CallMessage(mb, strMethod, value);
-			if (!bFound && options == SendMessageOptions.RequireReceiver)
+			if (!bFound)
 				Debug.LogError("SendMessage " + strMethod + " has no receiver on " + name);
 		}
 		// Active objects only, by name or by a "parent/child" path ("/root/child" anchors at a root).
@@ -204,14 +190,9 @@ namespace UnityEngine
 		[NonSerialized] internal GameObject go;
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go?.transform; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
 		public T GetComponentInChildren<T>(bool bIncludeInactive) { return go.GetComponentInChildren<T>(bIncludeInactive); }
-		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-		public void SendMessage(string strMethod) { go.SendMessage(strMethod); }
 		public void SendMessage(string strMethod, object value) { go.SendMessage(strMethod, value); }
 	}
 
@@ -236,18 +217,9 @@ namespace UnityEngine
 	{
 		[NonSerialized] internal bool bAwoken, bStarted, bOnEnableSent;
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine, null); }
-		public Coroutine StartCoroutine(string strMethod) { return StartCoroutine(strMethod, null); }
-		public Coroutine StartCoroutine(string strMethod, object value)
-		{
-			MethodInfo method = EngineHost.FindMessage(GetType(), strMethod);
-			if (method == null) { Debug.LogError("Coroutine '" + strMethod + "' couldn't be started!"); return null; }
-			var routine = (IEnumerator)method.Invoke(this, method.GetParameters().Length == 1 ? new[] { value } : null);
-			return EngineHost.StartCoroutine(this, routine, strMethod);
-		}
+		public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
 		public void StopCoroutine(Coroutine routine) { EngineHost.StopCoroutines(this, c => c == routine); }
 		public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutines(this, c => c.routine == routine); }
-		public void StopCoroutine(string strMethod) { EngineHost.StopCoroutines(this, c => c.strMethod == strMethod); }
 
 		public void Invoke(string strMethod, float fTime) { EngineHost.AddInvoke(this, strMethod, fTime); }
 	}

@@ -184,7 +184,6 @@ namespace UnityEngine
 	{
 		public RenderTexture(int iWidth, int iHeight, int iDepth) { width = iWidth; height = iHeight; }
 		public RenderTexture(int iWidth, int iHeight, int iDepth, RenderTextureFormat eFormat) : this(iWidth, iHeight, iDepth) { }
-		public static RenderTexture active;
 		public bool useMipMap, autoGenerateMips = true;
 	}
 

@@ -34,7 +34,6 @@ namespace UnityEngine
 		public Transform GetChild(int iIndex) { return children[iIndex]; }
 		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
 
-		public void SetParent(Transform newParent) { SetParent(newParent, true); }
 		public void SetParent(Transform newParent, bool bWorldPositionStays)
 		{
 			for (Transform tr = newParent; tr != null; tr = tr.parentTr) if (tr == this) return;
@@ -108,7 +107,6 @@ namespace UnityEngine
 			return new Vector3(Div(v.x, vLocalScale.x), Div(v.y, vLocalScale.y), Div(v.z, vLocalScale.z));
 		}
 
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
 		public void LookAt(Vector3 target) { LookAt(target, Vector3.up); }
 		public void LookAt(Vector3 target, Vector3 worldUp)
 		{

@@ -9,7 +9,6 @@ namespace Oculus.Platform.Models
 {
 	public class Error
 	{
-		public string Message;
 	}
 }
 
@@ -30,7 +29,7 @@ namespace Oculus.Platform
 	{
 		public static Request IsUserEntitledToApplication()
 		{
-			return new Request(new Message(new Models.Error { Message = "The user is not entitled to this application." }));
+			return new Request(new Message(new Models.Error()));
 		}
 	}
 

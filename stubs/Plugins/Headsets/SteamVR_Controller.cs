@@ -28,21 +28,14 @@ public class SteamVR_Controller
 	public class ButtonMask
 	{
 		public const ulong Touchpad = 1ul << (int)Valve.VR.EVRButtonId.k_EButton_SteamVR_Touchpad;
-		public const ulong Trigger = 1ul << (int)Valve.VR.EVRButtonId.k_EButton_SteamVR_Trigger;
 	}
 
 	public class Device
 	{
-		public int index;
 		public int iHapticPulses = 0;
 		Dictionary<Valve.VR.EVRButtonId, HostButton> pressed = new Dictionary<Valve.VR.EVRButtonId, HostButton>();
 		HashSet<Valve.VR.EVRButtonId> touched = new HashSet<Valve.VR.EVRButtonId>();
 		Dictionary<Valve.VR.EVRButtonId, Vector2> axes = new Dictionary<Valve.VR.EVRButtonId, Vector2>();
-
-		public Device(int _index)
-		{
-			index = _index;
-		}
 
 		public void SetPress(Valve.VR.EVRButtonId eButton, bool bDown)
 		{
@@ -123,7 +116,7 @@ public class SteamVR_Controller
 		Device device;
 		if (!devices.TryGetValue(iDeviceIndex, out device))
 		{
-			device = new Device(iDeviceIndex);
+			device = new Device();
 			devices[iDeviceIndex] = device;
 		}
 		return device;

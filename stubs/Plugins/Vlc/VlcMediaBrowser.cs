@@ -11,21 +11,14 @@ namespace Vlc.DotNet.Core.Medias
 	public class VlcMediaSubItemAddedEventArgs : EventArgs
 	{
 		public IntPtr SubItemAdded;
-
-		public VlcMediaSubItemAddedEventArgs(IntPtr subItem)
-		{
-			SubItemAdded = subItem;
-		}
 	}
 
 	public class VlcMedia
 	{
-		public string strPath;
 		public event EventHandler<VlcMediaSubItemAddedEventArgs> SubItemAdded;
 
 		public VlcMedia(VlcMediaPlayer player, string _strPath, params string[] _strOptions)
 		{
-			strPath = _strPath;
 		}
 	}
 }

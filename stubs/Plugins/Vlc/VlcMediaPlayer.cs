@@ -18,7 +18,6 @@ namespace Vlc.DotNet.Core
 		public VlcManager Manager = new VlcManager();
 		public VlcAudio Audio = new VlcAudio();
 		public MediaProbe Probe;            // the loaded movie, null when none is loaded
-		public VlcMedia Media;              // set by SetMedia
 		public bool IsPlaying;
 		public int SubtitleTrack = -1;      // index into the loaded movie's subtitle tracks, -1 none
 		public string SubtitleEncoding = string.Empty;
@@ -99,7 +98,6 @@ namespace Vlc.DotNet.Core
 
 		public void SetMedia(VlcMedia media)
 		{
-			Media = media;
 		}
 
 		/// <summary>
