@@ -381,7 +381,7 @@ public class BrowserSearcherManager : MonoBehaviour {
 	public FavouritesBrowser	GetFavouriteBrowser() { return favoBrowser;}
     public LastViewedBrowser    GetLastViewedBrowser() { return lastViewedBrowser; }
 	/// <summary>
-	/// Returns null for a type without a case here; callers such as OnLanBrowserEnd check for that.
+	/// Returns null only for __COUNT, the one type without a case here; callers such as OnLanBrowserEnd check for that.
 	/// </summary>
 	public MenuFileDirPC[]		GetTileObjects()
 	{

@@ -2,7 +2,7 @@ using System.Collections; using System.Collections.Generic; using UnityEngine;
 public abstract class TileMenuBase : MonoBehaviour {
     protected List<MenuFileDirPC> tileObjects = new List<MenuFileDirPC>();
     /// <summary>
-    /// Created in Awake so SetTileObjects works before Start.
+    /// Starts the list anew; it is made at its declaration too, so SetTileObjects works before Awake.
     /// </summary>
     void Awake() { tileObjects = new List<MenuFileDirPC>(); }
     void Start() {}
