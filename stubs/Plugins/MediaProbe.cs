@@ -14,7 +14,6 @@ public class MediaProbe
 {
 	public class Track
 	{
-		public int iIndex;          // the stream's index in the file
 		public string strLanguage;  // null when the stream has no language tag
 		public string strTitle;     // null when the stream has no title tag
 		public string strName;      // the name an engine lists, e.g. "Commentary - [pol]" or "Track 1 - [eng]"
@@ -61,7 +60,6 @@ public class MediaProbe
 			{
 				List<Track> tracks = strType == "audio" ? probe.audioTracks : probe.subtitleTracks;
 				Track track = new Track();
-				track.iIndex = (int)stream["index"];
 				track.strLanguage = (string)stream["tags"]?["language"];
 				track.strTitle = (string)stream["tags"]?["title"];
 				track.strName = (track.strTitle ?? "Track " + (tracks.Count + 1)) + (track.strLanguage != null ? " - [" + track.strLanguage + "]" : string.Empty);

@@ -1,7 +1,7 @@
 // Stands in for the SteamVR plug-in's controller input (SteamVR_Controller: Input(index) devices,
 // ButtonMask) and OpenVR's button ids (Valve.VR.EVRButtonId, with OpenVR's numbers). Plain: the host
 // sets each device's state with SteamVR_Controller.Input(index).SetPress / SetTouch / SetAxis; the
-// haptic pulses the scripts send are counted in iHapticPulses. ResetHostState forgets all devices.
+// haptic pulses the scripts send are dropped. ResetHostState forgets all devices.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -32,7 +32,6 @@ public class SteamVR_Controller
 
 	public class Device
 	{
-		public int iHapticPulses = 0;
 		Dictionary<Valve.VR.EVRButtonId, HostButton> pressed = new Dictionary<Valve.VR.EVRButtonId, HostButton>();
 		HashSet<Valve.VR.EVRButtonId> touched = new HashSet<Valve.VR.EVRButtonId>();
 		Dictionary<Valve.VR.EVRButtonId, Vector2> axes = new Dictionary<Valve.VR.EVRButtonId, Vector2>();
@@ -94,7 +93,6 @@ public class SteamVR_Controller
 
 		public void TriggerHapticPulse(ushort durationMicroSec, Valve.VR.EVRButtonId eAxis)
 		{
-			iHapticPulses++;
 		}
 
 		HostButton GetButton(Valve.VR.EVRButtonId eButton)
