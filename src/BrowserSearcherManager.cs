@@ -100,7 +100,7 @@ public class BrowserSearcherManager : MonoBehaviour {
             case EBrowserType.LAN:
                 backIconObject.SetActive(true);
                 GUIWindowManager.instance.ShowWindow(GUIWindowManager.EWindowType.EPOSTER_WINDOW);
-                OpenDirectory(lanBrowser.GetCurrentPath(), phoneBrowser.GetCurrentPathName());
+                OpenDirectory(lanBrowser.GetCurrentPath(), lanBrowser.GetCurrentPathName());
             break;
             case EBrowserType.PLEX:
                 backIconObject.SetActive(true);
@@ -303,8 +303,8 @@ public class BrowserSearcherManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// The loading indicator appears one frame end plus 0.1 s after the call. Only the YouTube
-    /// cases start a wait that hides it again.
+    /// The loading indicator appears one frame end plus 0.1 s after the call. The YouTube cases
+    /// start a wait that hides it again; the others search at once and hide it after the tiles are set.
     /// </summary>
     IEnumerator SearchInBrowserCoroutine(string strSearchPhrase)
     {
@@ -346,6 +346,8 @@ public class BrowserSearcherManager : MonoBehaviour {
         // Runs right after the search starts, so YouTube results that arrive later reach the menu
         // through the tile-add handlers instead.
         menuController.GetCurrentTileMenu().SetTileObjects(GetTileObjects(), true);
+        if (GetCurrentYoutubeBrowser() == null)
+            loadingGameObject.SetActive(false);
     }
 
     /// <summary>

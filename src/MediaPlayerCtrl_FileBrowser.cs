@@ -97,7 +97,7 @@ public class MediaPlayerCtrl_FileBrowser : MonoBehaviour {
 		if(bIsUserSendPassowrd && fTimeFromUserNameDialogAccept > 2.0f )
 		{
 			bIsUserSendPassowrd = false;
-			if(strLastAddedUser != string.Empty)
+			if(strLastAddedUser != string.Empty && !savedPass.Exists(p => p.strUsername == strLastAddedUser && p.strPass == strLastAddePass))
 			{
 				savedPass.Add(new SUSERPASS(strLastAddedUser, strLastAddePass));
 			}
@@ -238,6 +238,7 @@ public class MediaPlayerCtrl_FileBrowser : MonoBehaviour {
 		fTimeFromLastMediaAdded = 0;
 		iMediaAddedCount = 0;
 		fTimeToBrowseEndAfterLastMedia = 0.2f;
+		iTriedSavedPassCount = 0;
 		
 		bIsBrowseEnededSended = false;
         GetJavaObject().Call("BrowseJavaDirectory", mediaToBrowse.GetMediaPath());

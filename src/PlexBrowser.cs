@@ -72,6 +72,11 @@ public class PlexBrowser
 	/// </summary>
 	private bool bPlexOpened;
 
+	/// <summary>
+	/// The last scan's thread; no new OpenPlex starts while it runs, as the scan fills the shared lists.
+	/// </summary>
+	private Thread scanThread;
+
 	private int iFunctionCalled;
 
 	private bool bPlexExistChecked;
@@ -218,6 +223,11 @@ public class PlexBrowser
 	{
 		fScanningProgress = (float)iCurrIndex / (float)strTree.Count;
 		iFunctionCalled++;
+		// The tree's last line may be a folder, poster or art line, with nothing after it to read.
+		if (iCurrIndex >= strTree.Count)
+		{
+			return string.Empty;
+		}
 		// A '*' in column 0 marks a top-level entry, which is always parsed as a new child.
 		if (strTree[iCurrIndex][0] == '*')
 		{
@@ -333,7 +343,7 @@ public class PlexBrowser
 
 	private void OpenPlex(PlexItem item)
 	{
-		if (!bPlexOpened)
+		if (!bPlexOpened && (scanThread == null || !scanThread.IsAlive))
 		{
 			// Clears the flag again before the new scan starts.
 			bPlexOpened = false;
@@ -358,11 +368,11 @@ public class PlexBrowser
 			}
 			currentPlexItem = item;
 			plexObjects.Clear();
-			Thread thread = new Thread(delegate()
+			scanThread = new Thread(delegate()
 			{
 				OpenPlexThreaded(item);
 			});
-			thread.Start();
+			scanThread.Start();
 		}
 	}
 

@@ -43,12 +43,13 @@ using System; using UnityEngine; using System.Collections; using System.Collecti
         string tempLerpTime = "00:00:01.435"; bool bFoundLength = false;
         using (StreamReader errorReader = process.StandardError) {
             string strResult1 = errorReader.ReadToEnd();
-            // With no "Duration:" in the output, the flag is cleared and no frame is extracted.
+            // With no "Duration:" in the output, or one that is not a number ("N/A"), the flag is
+            // cleared and no frame is extracted.
             if (strResult1.Contains("Duration:")) {
                 bFoundLength = true;
                 // Skips "Duration: " (10 chars) and takes "HH:MM:SS.xx" (11 chars). For example,
                 // "00:42:10.50" gives 2530 s, and fractions are dropped.
-                string timeleft = strResult1.Substring(strResult1.IndexOf("Duration:") + 10, 11); int iHour = Convert.ToInt32(timeleft.Substring(0, 2)); int iMinutes = Convert.ToInt32(timeleft.Substring(3, 2)); int iSeconds = Convert.ToInt32(timeleft.Substring(6, 2));
+                string timeleft = strResult1.Substring(strResult1.IndexOf("Duration:") + 10, 11); int iHour, iMinutes, iSeconds; bFoundLength = int.TryParse(timeleft.Substring(0, 2), out iHour) & int.TryParse(timeleft.Substring(3, 2), out iMinutes) & int.TryParse(timeleft.Substring(6, 2), out iSeconds);
                 // Grabs the frame at 30% of the length. For example, 2530 s gives 759 s.
                 iSeconds = iSeconds + iMinutes * 60 + iHour * 60 * 60; float percent = 30.0f; int seconds1 = (int)(iSeconds * (percent / 100.0f));
                 TimeSpan t = TimeSpan.FromSeconds(seconds1);

@@ -93,6 +93,9 @@ public class LanTests : IDisposable
 		Assert.Equal("smb://Open/beta.mp4", movie.strFullPath);
 
 		Assert.Contains("Text: gamma.mp4", Do("aim Sub\nkey Return\nwait 2\nshow"));
+		// Leaving LAN and coming back opens the same folder under its own name.
+		Assert.Contains("Text: gamma.mp4", Do("aim PhoneCategory\nkey Return\nwait 1\naim LanCategory\nkey Return\nwait 2\nshow"));
+		Assert.Equal("Sub", Lan.GetCurrentPathName());
 		Assert.Contains("Text: beta.mp4", Do("aim Back\nkey Return\nwait 2\nshow"));
 		Assert.Contains("Text: Locked", Do("aim Back\nkey Return\nwait 3\nshow"));
 		// The root is the history's first entry: back there stays there.
@@ -107,16 +110,19 @@ public class LanTests : IDisposable
 		StartInLan();
 		Do("aim Open\nkey Return\nwait 2\naim SearchObj\nkey Return\n" + Type("ta") + "aim accept\nkey Return\nwait 1");
 		Assert.Equal(new[] { "beta.mp4" }, Lan.GetTileObjects().Select(t => t.strName));
+		Assert.DoesNotContain("LoadingGameObject", Do("show"));
 		// A new listing drops the search.
 		Do("aim Refresh\nkey Return\nwait 2");
 		Assert.Equal(3, Lan.GetTileObjects().Length);
 	}
 
 	// A saved pair is tried first; when none works the dialog asks; the pair typed there lists the
-	// share, goes with its tiles and is saved after the loaded ones, to be used after a restart.
+	// share, goes with its tiles and is saved after the loaded ones, to be used after a restart,
+	// where each protected share tries the saved pairs from the first.
 	[Fact]
 	public void ProtectedShareTriesSavedPairsThenAsksAndSavesThePairThatWorked()
 	{
+		Environment.SetEnvironmentVariable("CINEMA_LAN_SHARES", Environment.GetEnvironmentVariable("CINEMA_LAN_SHARES") + ";Vault=" + Path.Combine(strRoot, "locked") + "|eve|no");
 		File.WriteAllText(SavedPairsFile, "1\neve\nno\n");
 		StartInLan();
 		Do("aim Locked\nkey Return\nwait 1");
@@ -132,6 +138,8 @@ public class LanTests : IDisposable
 
 		StartInLan();
 		Assert.Contains("Text: secret.mp4", Do("aim Locked\nkey Return\nwait 2\nshow"));
+		Assert.False(scene.Get<UserNameDialog>().IsVisible());
+		Assert.Contains("Text: secret.mp4", Do("aim Back\nkey Return\nwait 3\naim Vault\nkey Return\nwait 2\nshow"));
 		Assert.False(scene.Get<UserNameDialog>().IsVisible());
 		Assert.Empty(EngineHost.Exceptions);
 	}
