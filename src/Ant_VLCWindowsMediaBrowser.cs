@@ -178,6 +178,8 @@ public class Ant_VLCWindowsMediaBrowser
     {
         // The ignore option is appended to the media, so browsing drops these extensions, e.g.
         // ":ignore-filetypes=dll,exe,...".
+        if (browsingMedia != null)
+            browsingMedia.SubItemAdded -= BrowserMediaSubItemAdded;
         browsingMedia = new VlcMedia(parentVLC.MediaPlayer, strPath, IGNORE_LIST_OPTION + mIgnoreList);
         parentVLC.MediaPlayer.SetMedia(browsingMedia);
 

@@ -122,7 +122,9 @@ public class FavouritesBrowser : MonoBehaviour {
         WWW www = new WWW(strPath);
         yield return www;
 
-        fileDir.thumbnailTex = www.texture;
+        if (string.IsNullOrEmpty(www.error))
+            fileDir.thumbnailTex = www.texture;
+        www.Dispose();
     }
 
     void LoadFavourites()
@@ -158,7 +160,7 @@ public class FavouritesBrowser : MonoBehaviour {
             if (fileDir.bIsYoutubeFile)
             {
                 // The thumbnail downloads asynchronously and is assigned to the tile when the
-                // request finishes.
+                // request succeeds.
                 StartCoroutine(LoadYoutubeThumb(fileDir.strThubnail, fileDir));
 
             }

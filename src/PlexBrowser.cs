@@ -129,6 +129,8 @@ public class PlexBrowser
 			// here; empty output would make this index -1.
 			list.Remove(list[list.Count - 1]);
 		}
+		process.WaitForExit();
+		process.Dispose();
 		return list;
 	}
 
