@@ -319,7 +319,11 @@ public partial class CinemaScene
 		player.AddComponent<Search>();
 		player.AddComponent<AudioManager_Fenredex>().scrollViewObjectManagerScript = Find("AudioChooseWindow").GetComponent<ScrollViewObjectManager>();
 		player.AddComponent<SubtitleManager>().scrollViewObjectManagerScript = Find("SubtitleChooseWindow").GetComponent<ScrollViewObjectManager>();
-		Make("VLCPlayer", player.transform).AddComponent<FenredexNativeRenderer>();
+		FenredexNativeRenderer vlcRenderer = Make("VLCPlayer", player.transform).AddComponent<FenredexNativeRenderer>();
+		if (options.bUseNativeCopy.HasValue)
+		{
+			vlcRenderer.bUseNativeCopy = options.bUseNativeCopy.Value;
+		}
 		Make("UMPPlayer", player.transform).AddComponent<UniversalMediaPlayer>().RenderingObjects = screens;
 		Make("EasyMoviePlayer", player.transform).AddComponent<EasyMovieMediaPlayerCtrl>().renderingObjects = screens;
 		GameObject subtitleText = Label("SubtitleText", player.transform, 0f, 0.5f, string.Empty);

@@ -17,6 +17,7 @@ public partial class CinemaScene
 		public VR_System_Type.ESystemType? eSystemType;				// unset: VR_System_Type's own default
 		public MediaPlayerCtrl.EMediaPlayerType? eMediaPlayerType;	// unset: MediaPlayerCtrl's own default
 		public bool bDemo;											// VR_System_Type._bIsDemo
+		public bool? bUseNativeCopy;								// unset: FenredexNativeRenderer's own default
 		public float fFrameTime = 1f / 30f;
 		public float fStartTime = 0.5f;								// frames Run runs before the first command
 	}

@@ -45,9 +45,8 @@ public class FenredexNativeRenderer : MonoBehaviour
         {
             rendererId = RenderPlugin.CreateRenderer();
             Debug.LogError("Creating renderer: {0}" + rendererId);
-
-            StartCoroutine(WaitForEndOfFrameCoroutine());
         }
+        StartCoroutine(WaitForEndOfFrameCoroutine());
         string strMovieLocalPath = "file:///E:/Torrenty/Deadpool.2016.UHD.2160p.BluRay.Hindi.Tamil.Telugu.Eng.AC3.x264-ETRG/Deadpool.2016.UHD.2160p.BluRay.Hindi.Tamil.Telugu.Eng.AC3.x264-ETRG.mkv";
         string strMovieLocalPath4 = "file:///E:/Torrenty/Alien Covenant 2017 2160p 4K UHD Light BluRay HEVC HDR10 DDS5.1-DT0ne/Alien Covenant 2017 2160p 4K UHD Light BluRay HEVC HDR10 DDS5.1-DT0ne.mkv";
         string strMovieLocalPath3 = "file:///E:/Torrenty/Planet Earth II S01E01 HEVC 2160p UHD BluRay HDR DTSHD5.1-DDR/sample-Planet Earth II S01E01 HEVC 2160p UHD BluRay HDR DTSHD5.1-DDR.mkv";
@@ -260,8 +259,8 @@ public class FenredexNativeRenderer : MonoBehaviour
 
     public float GetCurrentSeekPercent()
     {
-        // A 0..1 fraction. With a length of 0 the float division yields NaN or Infinity.
-        return (videoSourceProv.MediaPlayer.Time / (float)videoSourceProv.MediaPlayer.Length);
+        // A 0..1 fraction, and 0 while the length is still 0.
+        return videoSourceProv.MediaPlayer.Length > 0 ? (videoSourceProv.MediaPlayer.Time / (float)videoSourceProv.MediaPlayer.Length) : 0;
     }
 
     public int  GetVideoWidth()
@@ -280,7 +279,11 @@ public class FenredexNativeRenderer : MonoBehaviour
         iHeight = _iHeight;
 
         // Point filtering, with a grey fill (130,130,130) shown until the first video frame
-        // arrives.
+        // arrives. The texture of the previous size is destroyed.
+        if (texture != null)
+        {
+            Destroy(texture);
+        }
         texture = new Texture2D(iWidth, iHeight, format, false);
         texture.filterMode = FilterMode.Point;
         texture.wrapMode = TextureWrapMode.Mirror;
@@ -381,6 +384,11 @@ public class FenredexNativeRenderer : MonoBehaviour
 
     void OnDestroy()
     {
+        cameraRigControllers.triggerClickedEventHandler -= AcceptClicked;
+        cameraRigControllers.moveRightButtonClickedEventHandler -= MoveRightClicked;
+        cameraRigControllers.moveLeftButtonClickedEventHandler -= MoveLeftClicked;
+        cameraRigControllers.moveUpButtonClickedEventHandler -= MoveUpClicked;
+        cameraRigControllers.moveDownButtonClickedEventHandler -= MoveDownClicked;
         if (videoSourceProv != null)
         {
             videoSourceProv.Dispose();

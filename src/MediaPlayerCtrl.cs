@@ -369,7 +369,7 @@ public class MediaPlayerCtrl : MonoBehaviour
 				Pause();
 			}
 		}
-		else
+		else if (bWasPlayingBeforePause)
 		{
 			Play();
 		}
@@ -405,6 +405,11 @@ public class MediaPlayerCtrl : MonoBehaviour
 		loadingNetworkFile.SetActive(true);
 		bIsLoadedLan = bIsLAN;
 		bIsLoadedYoutube = false;
+		// A YouTube path still being resolved must not load over this file.
+		if (YoutubePathWaiterCoroutine != null)
+		{
+			StopCoroutine(YoutubePathWaiterCoroutine);
+		}
         GUIWindowManager.instance.ShowWindow(GUIWindowManager.EWindowType.ENONE_WINDOW);
         m_strFileName = strFileName;
         LoadFile(m_strFileName);
@@ -666,8 +671,8 @@ public class MediaPlayerCtrl : MonoBehaviour
 		}
 		else if (eMediaPlayerType == EMediaPlayerType.E_UMP_ANROID_IOS)
 		{
-			// Before the length is known it is 0, and 0 / 0 gives NaN in float arithmetic.
-			return (float)universalMediaPlayer.Time / (float)universalMediaPlayer.Length;
+			// Before the length is known it is 0, and the percent is 0 then rather than NaN.
+			return universalMediaPlayer.Length > 0 ? (float)universalMediaPlayer.Time / (float)universalMediaPlayer.Length : 0;
 		}
 		else if (eMediaPlayerType == EMediaPlayerType.E_EASY_MOVIE)
 		{
@@ -1171,7 +1176,7 @@ public class MediaPlayerCtrl : MonoBehaviour
 	{
 		youtubeSearchDecodeID.GetYoutubePathFromID(strFileName, bIS4K);
 		// Polls once per frame until the resolver's path is no longer empty. A newer LoadYoutube
-		// call stops this wait through the stored coroutine.
+		// or LoadMovieFile call stops this wait through the stored coroutine.
 		while (youtubeSearchDecodeID.strCurrentYoutubePath == string.Empty)
 		{
 			yield return new WaitForEndOfFrame();

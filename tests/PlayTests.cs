@@ -63,9 +63,9 @@ public class PlayTests : IClassFixture<PlayTests.Movies>, IDisposable
 	}
 
 	// Starts the app with the engine chosen and opens the menu on the phone's root.
-	void Start(MediaPlayerCtrl.EMediaPlayerType eEngine, VR_System_Type.ESystemType eSystem = VR_System_Type.ESystemType.STEAM_VR, bool bDemo = false)
+	void Start(MediaPlayerCtrl.EMediaPlayerType eEngine, VR_System_Type.ESystemType eSystem = VR_System_Type.ESystemType.STEAM_VR, bool bDemo = false, bool? bUseNativeCopy = null)
 	{
-		scene = CinemaScene.Build(new CinemaScene.Options { strDataPath = strData, eMediaPlayerType = eEngine, eSystemType = eSystem, bDemo = bDemo });
+		scene = CinemaScene.Build(new CinemaScene.Options { strDataPath = strData, eMediaPlayerType = eEngine, eSystemType = eSystem, bDemo = bDemo, bUseNativeCopy = bUseNativeCopy });
 		ctrl = scene.Get<MediaPlayerCtrl>();
 		scene.Run(new StringReader("key Backspace\nwait 0.5\n"), TextWriter.Null);
 	}
@@ -250,7 +250,8 @@ public class PlayTests : IClassFixture<PlayTests.Movies>, IDisposable
 	}
 
 	// Oculus only reports the headset's focus: losing it pauses a playing movie, regaining it
-	// resumes only a movie that was playing (whichever the engine).
+	// resumes only a movie that was playing (whichever the engine); so does sending the app to the
+	// background and back.
 	[Fact]
 	public void LosingVrFocusPausesAndRegainingResumes()
 	{
@@ -276,7 +277,45 @@ public class PlayTests : IClassFixture<PlayTests.Movies>, IDisposable
 		Do("wait 0.5");
 		Assert.True(ctrl.IsPaused());
 		Assert.Equal(fPosition, ctrl.GetSeekPosition());
+		EngineHost.ApplicationPause(true);
+		Do("wait 0.2");
+		EngineHost.ApplicationPause(false);
+		Do("wait 0.5");
+		Assert.True(ctrl.IsPaused());
+		Assert.Equal(fPosition, ctrl.GetSeekPosition());
+
+		Do("aim Play\nkey Return\nwait 0.2");
+		EngineHost.ApplicationPause(true);
+		fPosition = ctrl.GetSeekPosition();
+		Do("wait 0.5");
+		Assert.Equal(fPosition, ctrl.GetSeekPosition());
+		EngineHost.ApplicationPause(false);
+		Do("wait 0.5");
+		Assert.InRange(ctrl.GetSeekPosition() - fPosition, 0.4f, 0.6f);
 		Assert.False(scene.bFinished);
+	}
+
+	// The VLC renderer without the native copy: the movie loads and plays; a new video size gets a
+	// new texture and the old one is destroyed.
+	[Fact]
+	public void VlcWithoutNativeCopyPlaysAndReplacesTexture()
+	{
+		Start(MediaPlayerCtrl.EMediaPlayerType.E_VLC_WINDOWS, bUseNativeCopy: false);
+		Material screen = ctrl.m_TargetMaterial.GetComponent<Renderer>().sharedMaterial;
+		Texture placeholder = screen.mainTexture;
+		Play("movie.mkv");
+		Assert.True(ctrl.IsLoaded());
+		Assert.Contains("MovieScreen [64x48]", Do("show"));
+		float fPosition = ctrl.GetSeekPosition();
+		Do("wait 1");
+		Assert.InRange(ctrl.GetSeekPosition() - fPosition, 0.9f, 1.1f);
+		Texture first = screen.mainTexture;
+		Assert.True(placeholder == null);
+
+		Do("key Backspace\nwait 0.3\naim long.mkv\nkey Return\nwait 0.3\naim 2DMovieType\nkey Return\nwait 0.5");
+		Assert.Contains("MovieScreen [16x16]", Do("show"));
+		Assert.True(first == null);
+		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	// Holding fast-forward on a movie over an hour long: 5 s a step, then 20 s after 3 s, 45 s

@@ -88,6 +88,12 @@ namespace UnityEngine
 			bInEndOfFrame = false;
 		}
 
+		// The app sent to the background (true) and back (false), as Unity tells every script.
+		public static void ApplicationPause(bool bPause)
+		{
+			foreach (MonoBehaviour mb in lBehaviours.ToArray()) if (Runs(mb)) CallMessage(mb, "OnApplicationPause", bPause);
+		}
+
 		public static void Shutdown()
 		{
 			foreach (MonoBehaviour mb in lBehaviours.ToArray()) if (!mb.bDestroyed) Call(mb, "OnApplicationQuit");

@@ -50,6 +50,8 @@ namespace UnityEngine
 			return (Object)map[original];
 		}
 
+		public static void Destroy(Object obj) { if (obj != null) EngineHost.DestroyNow(obj); }
+
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
