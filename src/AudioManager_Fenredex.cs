@@ -34,10 +34,14 @@ public class AudioManager_Fenredex : MonoBehaviour
 			StopCoroutine(refreshedScrollViewListCoroutine);
 		}
 
-		// An empty array leaves the existing list untouched, since the rebuild never starts.
+		// An empty array only clears the old movie's list, since the rebuild never starts.
 		if(movieAvailableAudioChannels.Length > 0)
 		{
 			refreshedScrollViewListCoroutine = StartCoroutine(RefreshScrollViewList());
+		}
+		else
+		{
+			scrollViewObjectManagerScript.ClearAllObjects();
 		}
 	}
 

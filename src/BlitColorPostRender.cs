@@ -17,7 +17,7 @@ public class BlitColorPostRender : MonoBehaviour
 
     }
 
-	void OnRender() 
+	void OnPostRender() 
 	{
 		// Draws sourceTex into renderTex through pass 0 of matToUse only.
 		Graphics.Blit(sourceTex, renderTex, matToUse, 0);

@@ -94,6 +94,9 @@ public class SrtSubtitleGenerator : MonoBehaviour
 
 		var ffmpegProcess = System.Diagnostics.Process.Start(ffmpegProcessInfo);
 		ffmpegProcess.PriorityClass = ProcessPriorityClass.AboveNormal;
+		// The redirected output is read and dropped, so a full pipe cannot stop the converter.
+		ffmpegProcess.BeginOutputReadLine();
+		ffmpegProcess.BeginErrorReadLine();
 
 		// Waits at most 25 seconds, then kills the converter.
 		var bProcessOK = ffmpegProcess.WaitForExit(25000);

@@ -397,6 +397,12 @@ public class SceneryTests : IDisposable
 		Assert.Equal(TransparencySortMode.Orthographic, Find("SteamHead").GetComponent<Camera>().transparencySortMode);
 		Assert.Equal(100, Find("ThumbnailCamera").GetComponent<Camera>().targetTexture.width);
 		Assert.Equal(32, Find("AvgColorCamera").GetComponent<Camera>().targetTexture.width);
+		// After the camera renders, the colour source is blitted through its material.
+		BlitColorPostRender blit = Find("AvgColorCamera").GetComponent<BlitColorPostRender>();
+		blit.sourceTex = new Texture2D(4, 4);
+		blit.matToUse = new Material((Shader)null);
+		Run("wait 0.1");
+		Assert.Same(blit.sourceTex, blit.matToUse.mainTexture);
 		Assert.Contains(((double)Time.time).ToString(), GUI.DrawnTexts);
 		Assert.Contains(GUI.DrawnTexts, strText => strText.StartsWith("0.0333"));
 

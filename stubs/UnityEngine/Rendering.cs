@@ -305,7 +305,8 @@ namespace UnityEngine
 
 	public static class Graphics
 	{
-		public static void Blit(Texture source, RenderTexture dest, Material mat, int iPass) { }
+		// As Unity does, the source becomes the material's _MainTex; nothing is drawn.
+		public static void Blit(Texture source, RenderTexture dest, Material mat, int iPass) { if (mat != null) mat.mainTexture = source; }
 	}
 
 	public static class GL
