@@ -346,9 +346,9 @@ public class MenuAnimScript : TileMenuBase
 
         float fScale = 1.0f;
 
-        // The name text shrinks during the first half of the move. The new main quad's name is
-        // swapped in after that, and the text grows back. Its scale uses the text timer.
-        if (fCurrentAnimTime < 0.5f)
+        // The name text shrinks during the first half of the text timer. The new main quad's name
+        // is swapped in after that, and the text grows back. Its scale uses the text timer.
+        if (fCurrentAnimTimeText < 0.5f)
         {
             fScale = (0.5f - fCurrentAnimTimeText) * 2;
             fileDirNameText3D.transform.localScale = new Vector3(fScale, fScale, fScale);
@@ -406,9 +406,13 @@ public class MenuAnimScript : TileMenuBase
 
     public void ChangeTiles()
     {
-        // A change request that arrives during a move is dropped, not queued.
+        // A change request that arrives during a move first forces the move to its end state.
         if (bAnimateMoveTile)
-            return;
+        {
+            fCurrentAnimTime = 1.0f;
+            fCurrentAnimTimeText = 1.0f;
+            AnimateMoveTile();
+        }
 
         // A change is already running. Each stage is forced to its end state so the quads sit at
         // their rest pose before that pose is captured again below.
@@ -480,8 +484,8 @@ public class MenuAnimScript : TileMenuBase
     public override void MoveLeft()
     {
         // Moves are ignored while any animation runs. This keeps menuQuadsPositions from being
-        // captured mid-lerp.
-        if (bAnimateMoveTile || bAnimateChangeTiles)
+        // captured mid-lerp. An empty list has no item to move to.
+        if (bAnimateMoveTile || bAnimateChangeTiles || tileObjects.Count == 0)
             return;
 
         iCurrentFileDirIndex--;
@@ -615,7 +619,7 @@ public class MenuAnimScript : TileMenuBase
 
     public override void MoveRight()
     {
-        if (bAnimateMoveTile || bAnimateChangeTiles)
+        if (bAnimateMoveTile || bAnimateChangeTiles || tileObjects.Count == 0)
             return;
 
 

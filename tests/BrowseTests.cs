@@ -130,10 +130,20 @@ public class BrowseTests : IDisposable
 		Assert.Contains(scene.ShownObjects(), go => go.name == "Favourite");
 
 		Open("ChangeView", 2.5f);
+		// A move shrinks the name to nothing before the next shows, never mirrored; a folder opened
+		// during the move shows its own list.
+		Transform name = scene.Find("FileDirNameText3D").transform;
+		Do("aim MoveFileIconRight\nkey Return");
+		for (int i = 0; i < 20; i++, scene.Step()) Assert.InRange(name.localScale.x, 0f, 1f);
 		Open("Sub", 2.5f);
 		Assert.Equal("gamma.mp4", Shown("MenuLarge").Last());
 		Open("Back", 2.5f);
 		Assert.Equal("alpha.mp4", Shown("MenuLarge").Last());
+		// An empty list stays empty as the arrows are clicked.
+		Open("LastViewedCategory", 2.5f);
+		Open("MoveFileIconLeft", 2f);
+		Open("MoveFileIconRight", 2f);
+		Assert.Equal("Empty", Shown("MenuLarge").Last());
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
