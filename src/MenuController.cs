@@ -683,20 +683,21 @@ public class MenuController : MonoBehaviour
 		downloadSubtitlesMessageObj.active = true;
 
 		bIsSearchingSubtitles = true;
+		MenuFileDirPC[] fileDirPC = browserManager.GetTileObjects();
 
-		for (int i = 0; i < browserManager.GetTileObjects().Length; i++)
+		for (int i = 0; i < fileDirPC.Length; i++)
 		{
-			if (browserManager.GetTileObjects()[i].type == MenuFileDirPC.EType.DIRECTORY)
+			if (fileDirPC[i].type == MenuFileDirPC.EType.DIRECTORY)
 			{
 				continue;
 			}
-			if (browserManager.GetTileObjects()[i].bIsLanFile == true)
+			if (fileDirPC[i].bIsLanFile == true)
 			{
 
 				string strSRTSaveDir = Application.persistentDataPath + "/";
-				string strSRTSavePath = strSRTSaveDir + browserManager.GetTileObjects()[i].strName + ".srt";
+				string strSRTSavePath = strSRTSaveDir + fileDirPC[i].strName + ".srt";
 
-				mediaCtrl.SearchForSubtitleSMB(browserManager.GetTileObjects()[i].strName, browserManager.GetTileObjects()[i].strFullPath, strSRTSaveDir, browserManager.GetTileObjects()[i].strUserName, browserManager.GetTileObjects()[i].strPassword, string.Empty);
+				mediaCtrl.SearchForSubtitleSMB(fileDirPC[i].strName, fileDirPC[i].strFullPath, strSRTSaveDir, fileDirPC[i].strUserName, fileDirPC[i].strPassword, string.Empty);
 
 				while (mediaCtrl.SearchForSubtitleEnded() == false)
 				{
@@ -707,17 +708,17 @@ public class MenuController : MonoBehaviour
 
 				if (mediaCtrl.GetFirstSubtitleName() != string.Empty)
 				{
-					StartCoroutine(SubtitleSetIconCoroutine(browserManager.GetTileObjects()[i], strSRTSavePath));
+					StartCoroutine(SubtitleSetIconCoroutine(fileDirPC[i], strSRTSavePath));
 				}
 			}
 			else
 			{
-				if (browserManager.GetTileObjects()[i].bIsYoutubeFile)
+				if (fileDirPC[i].bIsYoutubeFile)
 				{
 					continue;
 				}
 
-				mediaCtrl.SearchForSubtitle(browserManager.GetTileObjects()[i].strName, browserManager.GetTileObjects()[i].strFullPath, string.Empty);
+				mediaCtrl.SearchForSubtitle(fileDirPC[i].strName, fileDirPC[i].strFullPath, string.Empty);
 
 				while (mediaCtrl.SearchForSubtitleEnded() == false)
 				{
@@ -726,12 +727,12 @@ public class MenuController : MonoBehaviour
 
 				Debug.Log("dev subtitle found: " + mediaCtrl.GetFirstSubtitleName());
 
-				string strSubPath = browserManager.GetTileObjects()[i].strFullPath;
+				string strSubPath = fileDirPC[i].strFullPath;
 				strSubPath = strSubPath.Substring(0, strSubPath.LastIndexOf('.')) + ".srt";
 
 				if (mediaCtrl.GetFirstSubtitleName() != string.Empty)
 				{
-					StartCoroutine(SubtitleSetIconCoroutine(browserManager.GetTileObjects()[i], strSubPath));
+					StartCoroutine(SubtitleSetIconCoroutine(fileDirPC[i], strSubPath));
 				}
 			}
 		}
@@ -760,19 +761,19 @@ public class MenuController : MonoBehaviour
 	{
 		bDownloadingPoster = true;
 		downloadPosterMessageObj.active = true;
-		for (int index = 0; index < browserManager.GetTileObjects().Length; index++)
+		for (int index = 0; index < fileDirPC.Length; index++)
 		{
-			if (browserManager.GetTileObjects()[index].type == MenuFileDirPC.EType.DIRECTORY)
+			if (fileDirPC[index].type == MenuFileDirPC.EType.DIRECTORY)
 			{
 				continue;
 			}
-			if (browserManager.GetTileObjects()[index].bIsYoutubeFile == true)
+			if (fileDirPC[index].bIsYoutubeFile == true)
 			{
 				continue;
 			}
-			string strFileName = browserManager.GetTileObjects()[index].strFullPath;
+			string strFileName = fileDirPC[index].strFullPath;
 
-			mediaCtrl.SearchMovieNameFromFile(strFileName, browserManager.GetTileObjects()[index].strUserName, browserManager.GetTileObjects()[index].strPassword);
+			mediaCtrl.SearchMovieNameFromFile(strFileName, fileDirPC[index].strUserName, fileDirPC[index].strPassword);
 			while (true)
 			{
 				yield return new WaitForSeconds(1.0f);
@@ -783,9 +784,9 @@ public class MenuController : MonoBehaviour
 			}
 
 			string strMovieName = mediaCtrl.GetMovieNameFromFile();
-			if (strMovieName.IndexOf("\"") != -1)
+			if (strMovieName.IndexOf("\"") < strMovieName.LastIndexOf("\""))
 			{
-				strMovieName = strMovieName.Substring(strMovieName.IndexOf("\"") + 1, strMovieName.LastIndexOf("\"") - 1);
+				strMovieName = strMovieName.Substring(strMovieName.IndexOf("\"") + 1, strMovieName.LastIndexOf("\"") - strMovieName.IndexOf("\"") - 1);
 			}
 			strMovieName = strMovieName.Replace("\"", string.Empty);
 			strMovieName = strMovieName.Replace(" ", "+");
@@ -807,11 +808,11 @@ public class MenuController : MonoBehaviour
 			if (mediaCtrl.GetPosterPath(0) != string.Empty)
 			{
 				Debug.Log("dbg finded poster path: " + mediaCtrl.GetPosterPath(0));
-				StartCoroutine(SetThumbTexture(mediaCtrl.GetPosterPath(0), browserManager.GetTileObjects()[index]));
+				StartCoroutine(SetThumbTexture(mediaCtrl.GetPosterPath(0), fileDirPC[index]));
 			}
 			else
 			{
-				string strTvName = browserManager.GetTileObjects()[index].strName;
+				string strTvName = fileDirPC[index].strName;
 
 				string[] tvNameSplitted = strTvName.Split('.', ' ');
 
@@ -850,7 +851,7 @@ public class MenuController : MonoBehaviour
 
 					if (mediaCtrl.GetPosterPath(0) != string.Empty)
 					{
-						StartCoroutine(SetThumbTexture(mediaCtrl.GetPosterPath(0), browserManager.GetTileObjects()[index]));
+						StartCoroutine(SetThumbTexture(mediaCtrl.GetPosterPath(0), fileDirPC[index]));
 						break;
 					}
 				}
@@ -900,6 +901,10 @@ public class MenuController : MonoBehaviour
 				fileDirPC.thumbnailTex.LoadImage(bytes);
 				fileDirPC.thumbnailTex.Apply();
 			}
+		}
+		else
+		{
+			www.Dispose();
 		}
 	}
 

@@ -243,6 +243,11 @@ public class BrowseTests : IDisposable
 		Open("Back");
 		Assert.Equal(0, phone.iBackHistoryCurIndex);
 		Assert.Equal(new[] { "My Computer", strExt, Path.Combine(strRoot, "local") }, Dirs());
+		// Posters are searched for the list they were asked for, also when another opens meanwhile.
+		OpenMovies();
+		Do("aim DownloadPosters\nkey Return");
+		Open("LastViewedCategory", 3f);
+		Assert.False(scene.Find("DownloadPosterMessageObj").activeSelf);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
