@@ -141,7 +141,8 @@ public class PointerAnim : MonoBehaviour {
             }
 
             // index가 변경되었다면 텍스쳐도 변경
-            if(iLastIndex != iIndex)
+            // A finished loading has set the normal texture, which the last frame must not cover.
+            if(bLoading && iLastIndex != iIndex)
             {
                 GetComponent<Renderer>().material.mainTexture = loadingPointer[iIndex];
                 iLastIndex = iIndex;

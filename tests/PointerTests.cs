@@ -89,6 +89,8 @@ public class PointerTests : IDisposable
 		Do("wait 1");
 		Assert.Equal(EWindow.EPOSTER_WINDOW, Window);
 		Assert.True(scene.Get<RemoteOptionsFade>().IsChooseMovieOptionActive());
+		PointerAnim pointer = scene.Get<PointerAnim>();
+		Assert.Equal(pointer.normalPointer, pointer.GetComponent<Renderer>().material.mainTexture);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
