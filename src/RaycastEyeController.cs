@@ -432,7 +432,7 @@ public class RaycastEyeController : MonoBehaviour
 			SoundPlayer.instance.FolderWyborPlay();
 
 			// Rewind targets do not hide the loading circle. bIsRewinding keeps the Update loop
-			// from stopping the rewind.
+			// from stopping the rewind while the arrow stays the target.
 			videoOptionsScreen.SetRewindEnabled(true);
 			videoOptionsScreen.RewindLeftConstant();
 			bIsRewinding = true;
@@ -913,9 +913,11 @@ public class RaycastEyeController : MonoBehaviour
 			return;
 		}
 		
-		// A new non-null target restarts the dwell and shows the circle again.
+		// A new non-null target restarts the dwell and shows the circle again, and lets the
+		// rewind stop.
 		if(hittedTarget != lastHittedTarget && hittedTarget != null)
 		{
+			bIsRewinding = false;
 			fLoadProgress = 0;
 			loadingCircle.GetComponent<MeshRenderer>().enabled = true;
 		}

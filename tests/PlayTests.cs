@@ -241,6 +241,11 @@ public class PlayTests : IClassFixture<PlayTests.Movies>, IDisposable
 		Assert.InRange(ctrl.GetSeekPosition() - fFrom, 0.4f, 0.6f);
 		Do("aim RewindLeft\nkey Return\nwait 0.5");
 		Assert.InRange(fFrom - ctrl.GetSeekPosition(), 8f, 10f);
+		// Pointing at another item stops it.
+		Do("aim Pause\nwait 0.3");
+		fFrom = ctrl.GetSeekPosition();
+		Do("wait 0.5");
+		Assert.InRange(ctrl.GetSeekPosition() - fFrom, 0.4f, 0.6f);
 
 		// The progress bar's 74 parts: part 37 is the middle.
 		scene.Aim(scene.FindAll("loadingPart").First(go => go.GetComponent<LoadingPart>().iIndex == 37));
