@@ -637,10 +637,10 @@ public class RaycastEyeController : MonoBehaviour
 
 					Vector3 vColliderPoint = boxCollider.transform.position;
 
-					float fDist = Vector3.Magnitude(vHittedTargetWorldPoint-vColliderPoint);
+					float fDist = Vector3.Magnitude(vSliderHittedPoint-vSliderScaleEnd)/Vector3.Magnitude(vSliderScaleStart-vSliderScaleEnd);
 
-					// A hit more than 0.5 units from the collider centre steps the scrollbar down,
-					// and a nearer hit steps it up.
+					// Flipped, fDist is 1 at the top end and 0 at the bottom end: a hit below the
+					// middle steps the scrollbar down, and a hit above it steps it up.
 					fDist = (1.0f-Mathf.Clamp01(fDist));
 
 					Scrollbar scrollbarScript = _hittedTarget.GetComponent<Scrollbar>();

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using EWindow = GUIWindowManager.EWindowType;
 using ESystem = VR_System_Type.ESystemType;
@@ -317,6 +318,21 @@ public class PointerTests : IDisposable
 			Do("button swipe down\nbutton swipe down\nbutton swipe down\nwait 2");
 		}
 		Do("aim Folder15");
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	// A gaze dwell on the scrollbar below its middle scrolls the list down, above it up.
+	[Fact]
+	public void ScrollbarScrollsTowardTheSideLookedAt()
+	{
+		for (int i = 1; i <= 15; i++) Directory.CreateDirectory(Path.Combine(strRoot, "ext", "Folder" + i.ToString("00")));
+		Start(ESystem.CARDBOARD);
+		Do("aim ChooseMovieOption\nwait 1.2\naim " + Path.Combine(strRoot, "ext") + "\nwait 2.2");
+		Scrollbar scrollbar = scene.FindTarget("Scrollbar Vertical").GetComponent<Scrollbar>();
+		Do("aim Scrollbar Vertical 0 -0.3\nwait 1.5");
+		float fDown = scrollbar.value;
+		Do("aim SearchObj\nwait 0.2\naim Scrollbar Vertical 0 0.3\nwait 1.5");
+		Assert.True(fDown < 1f && scrollbar.value > fDown, fDown + " " + scrollbar.value);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
