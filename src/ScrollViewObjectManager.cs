@@ -74,11 +74,11 @@ public class ScrollViewObjectManager : MonoBehaviour
         else
             iHowManyRows = (iHowManyObjects / iHowManyObjectsInRow) + 1;
 
-        // With zero objects, one row is still kept and placement starts at row 1, the same state
+        // With zero objects, one row is still kept and placement starts at row 0, the same state
         // ClearAllObjects leaves.
         if(iHowManyRows == 0)
         {
-            iCurrentRowForNewObject = 1;
+            iCurrentRowForNewObject = 0;
             iHowManyRows = 1;
         }
 
@@ -121,8 +121,8 @@ public class ScrollViewObjectManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Deactivates every tile and moves it back under the pool parent, so the next layout starts
-    /// from tile 0.
+    /// Deactivates every tile, gives it back the prefab's size (a back directory narrows it) and
+    /// moves it back under the pool parent, so the next layout starts from tile 0.
     /// </summary>
     private void ClearBuffor()
     {
@@ -130,6 +130,7 @@ public class ScrollViewObjectManager : MonoBehaviour
         {
             GameObject currentobject = prefabBuffor[i];
             currentobject.SetActive(false);
+            currentobject.GetComponent<RectTransform>().sizeDelta = objectPrefab.GetComponent<RectTransform>().sizeDelta;
             currentobject.transform.SetParent(bufferedObjectParent.transform, false);
         }
 

@@ -230,6 +230,7 @@ public class BrowseTests : IDisposable
 	public void BackHistoryIsCutToAFolderOpenedAgainAndStopsAtTheRoot()
 	{
 		Start();
+		float fWidth = Tile(Path.Combine(strRoot, "local")).GetComponent<RectTransform>().sizeDelta.x;
 		OpenMovies();
 		Open("Sub");
 		PhoneBrowser phone = scene.Get<PhoneBrowser>();
@@ -243,6 +244,7 @@ public class BrowseTests : IDisposable
 		Open("Back");
 		Assert.Equal(0, phone.iBackHistoryCurIndex);
 		Assert.Equal(new[] { "My Computer", strExt, Path.Combine(strRoot, "local") }, Dirs());
+		Assert.Equal(fWidth, Tile(Path.Combine(strRoot, "local")).GetComponent<RectTransform>().sizeDelta.x);	// not narrowed as a back tile was
 		// Posters are searched for the list they were asked for, also when another opens meanwhile.
 		OpenMovies();
 		Do("aim DownloadPosters\nkey Return");
