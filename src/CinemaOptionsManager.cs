@@ -167,7 +167,7 @@ public class CinemaOptionsManager : MonoBehaviour {
         {
             SetDistortion(7, null, false);
             SetIPD(4, null, false);
-            SetFov(5, null, false);
+            SetFov(6, null, false);
             SetAspect(0, null, false);
             return;
         }

@@ -12,6 +12,9 @@ public class FaceCamera : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
+        // In edit mode this runs before a target is assigned.
+        if (targetFace == null)
+            return;
         transform.LookAt(targetFace.transform.position);
         // Only the yaw is kept, turned 180°, so the object stays upright and shows its −Z side to
         // the target.

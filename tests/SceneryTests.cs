@@ -147,19 +147,19 @@ public class SceneryTests : IDisposable
 		Assert.Equal(80f, Find("SteamHead").GetComponent<Camera>().fieldOfView);
 
 		Click("restoreDefault");
-		Assert.Equal("3 7 2 7 4 5 0", Saved());
-		Assert.Equal(105f, Find("SteamHead").GetComponent<Camera>().fieldOfView);
+		Assert.Equal("3 7 2 7 4 6 0", Saved());
+		Assert.Equal(110f, Find("SteamHead").GetComponent<Camera>().fieldOfView);
 
 		scene.Shutdown();
 		SetAVGColor.fGammaLevel = 1f;
 		Start(eEngine: MediaPlayerCtrl.EMediaPlayerType.E_EASY_MOVIE);
 		Run("key Return");
 		Click("cinemaOptions");
-		Assert.All(new[] { "Drift_3", "Gamma_7", "Volume_2", "Distortion_7", "IPD_4", "FOV_5", "Aspect_0" }, strIcon => Assert.True(IsOn(strIcon), strIcon));
+		Assert.All(new[] { "Drift_3", "Gamma_7", "Volume_2", "Distortion_7", "IPD_4", "FOV_6", "Aspect_0" }, strIcon => Assert.True(IsOn(strIcon), strIcon));
 		Assert.Equal(1.4f, SetAVGColor.fGammaLevel, 3);
 		Assert.Equal(3f, scene.Get<CardboardHead>().GetDriftCorrectionStrength());
 		Assert.Equal(40f, Find("EasyMoviePlayer").GetComponent<EasyMovieMediaPlayerCtrl>().fVolume, 3);
-		Assert.Equal(105f, Find("SteamHead").GetComponent<Camera>().fieldOfView);
+		Assert.Equal(110f, Find("SteamHead").GetComponent<Camera>().fieldOfView);
 		NoFaults();
 	}
 
