@@ -432,7 +432,7 @@ public class RaycastEyeController : MonoBehaviour
 			SoundPlayer.instance.FolderWyborPlay();
 
 			// Rewind targets do not hide the loading circle. bIsRewinding keeps the Update loop
-			// from stopping the rewind.
+			// from stopping the rewind while the arrow stays the target.
 			videoOptionsScreen.SetRewindEnabled(true);
 			videoOptionsScreen.RewindLeftConstant();
 			bIsRewinding = true;
@@ -637,10 +637,10 @@ public class RaycastEyeController : MonoBehaviour
 
 					Vector3 vColliderPoint = boxCollider.transform.position;
 
-					float fDist = Vector3.Magnitude(vHittedTargetWorldPoint-vColliderPoint);
+					float fDist = Vector3.Magnitude(vSliderHittedPoint-vSliderScaleEnd)/Vector3.Magnitude(vSliderScaleStart-vSliderScaleEnd);
 
-					// A hit more than 0.5 units from the collider centre steps the scrollbar down,
-					// and a nearer hit steps it up.
+					// Flipped, fDist is 1 at the top end and 0 at the bottom end: a hit below the
+					// middle steps the scrollbar down, and a hit above it steps it up.
 					fDist = (1.0f-Mathf.Clamp01(fDist));
 
 					Scrollbar scrollbarScript = _hittedTarget.GetComponent<Scrollbar>();
@@ -913,9 +913,11 @@ public class RaycastEyeController : MonoBehaviour
 			return;
 		}
 		
-		// A new non-null target restarts the dwell and shows the circle again.
+		// A new non-null target restarts the dwell and shows the circle again, and lets the
+		// rewind stop.
 		if(hittedTarget != lastHittedTarget && hittedTarget != null)
 		{
+			bIsRewinding = false;
 			fLoadProgress = 0;
 			loadingCircle.GetComponent<MeshRenderer>().enabled = true;
 		}

@@ -130,10 +130,20 @@ public class BrowseTests : IDisposable
 		Assert.Contains(scene.ShownObjects(), go => go.name == "Favourite");
 
 		Open("ChangeView", 2.5f);
+		// A move shrinks the name to nothing before the next shows, never mirrored; a folder opened
+		// during the move shows its own list.
+		Transform name = scene.Find("FileDirNameText3D").transform;
+		Do("aim MoveFileIconRight\nkey Return");
+		for (int i = 0; i < 20; i++, scene.Step()) Assert.InRange(name.localScale.x, 0f, 1f);
 		Open("Sub", 2.5f);
 		Assert.Equal("gamma.mp4", Shown("MenuLarge").Last());
 		Open("Back", 2.5f);
 		Assert.Equal("alpha.mp4", Shown("MenuLarge").Last());
+		// An empty list stays empty as the arrows are clicked.
+		Open("LastViewedCategory", 2.5f);
+		Open("MoveFileIconLeft", 2f);
+		Open("MoveFileIconRight", 2f);
+		Assert.Equal("Empty", Shown("MenuLarge").Last());
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
@@ -220,6 +230,7 @@ public class BrowseTests : IDisposable
 	public void BackHistoryIsCutToAFolderOpenedAgainAndStopsAtTheRoot()
 	{
 		Start();
+		float fWidth = Tile(Path.Combine(strRoot, "local")).GetComponent<RectTransform>().sizeDelta.x;
 		OpenMovies();
 		Open("Sub");
 		PhoneBrowser phone = scene.Get<PhoneBrowser>();
@@ -233,6 +244,12 @@ public class BrowseTests : IDisposable
 		Open("Back");
 		Assert.Equal(0, phone.iBackHistoryCurIndex);
 		Assert.Equal(new[] { "My Computer", strExt, Path.Combine(strRoot, "local") }, Dirs());
+		Assert.Equal(fWidth, Tile(Path.Combine(strRoot, "local")).GetComponent<RectTransform>().sizeDelta.x);	// not narrowed as a back tile was
+		// Posters are searched for the list they were asked for, also when another opens meanwhile.
+		OpenMovies();
+		Do("aim DownloadPosters\nkey Return");
+		Open("LastViewedCategory", 3f);
+		Assert.False(scene.Find("DownloadPosterMessageObj").activeSelf);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
