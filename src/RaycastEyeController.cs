@@ -249,6 +249,7 @@ public class RaycastEyeController : MonoBehaviour
 				// hit. A right swipe pages with the left arrow's action.
 				GameObject fakeHittedObject = new GameObject("MoveFileIconLeft");
 				menuController.ClickAction(fakeHittedObject);
+				Destroy(fakeHittedObject);
 
 				StartCoroutine(ShakeSteamController());
 
@@ -264,6 +265,7 @@ public class RaycastEyeController : MonoBehaviour
 		{
 			GameObject fakeHittedObject = new GameObject("MoveFileIconRight");
 			menuController.ClickAction(fakeHittedObject);
+			Destroy(fakeHittedObject);
 
 			StartCoroutine(ShakeSteamController());
 		}
