@@ -104,16 +104,16 @@ public class YoutubeBrowser : MonoBehaviour {
 	/// </summary>
 	private void LoadYoutubeHistory() {
 		if (File.Exists(strYoutubeHistoryFinalPath)) {
-			StreamReader sr = new StreamReader(strYoutubeHistoryFinalPath);
-			int iYoutubeFilesNumber = System.Convert.ToInt32(sr.ReadLine());
-			youtubeSearchTileObjects.Clear();
-			for (int i = 0; i < iYoutubeFilesNumber; i++)
-			{
-				MenuFileDirPC newMenuFileDirPC = new MenuFileDirPC();
-				youtubeSearchTileObjects.Add(newMenuFileDirPC);
-				newMenuFileDirPC.Load(sr);
+			using (StreamReader sr = new StreamReader(strYoutubeHistoryFinalPath)) {
+				int iYoutubeFilesNumber = System.Convert.ToInt32(sr.ReadLine());
+				youtubeSearchTileObjects.Clear();
+				for (int i = 0; i < iYoutubeFilesNumber; i++)
+				{
+					MenuFileDirPC newMenuFileDirPC = new MenuFileDirPC();
+					youtubeSearchTileObjects.Add(newMenuFileDirPC);
+					newMenuFileDirPC.Load(sr);
+				}
 			}
-			sr.Close();
 		}
 	}
 
